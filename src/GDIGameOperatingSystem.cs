@@ -8,6 +8,14 @@ namespace Ixdaren.War
 	/// </summary>
 	public class GDIGameOperatingSystem:GameOperatingSystem
 	{
+		const int WM_MOUSEMOVE = 0x0200;
+		const int WM_LBUTTONDOWN = 0x0201;
+		const int WM_LBUTTONUP = 0x0202;
+		const int WM_LBUTTONDBCLICK = 0x0203;
+		const int WM_RBUTTONDOWN = 0x0204;
+		const int WM_KEYDOWN = 0x0100;
+		const int WM_KEYUP = 0x0101;
+
 		public GDIGameOperatingSystem(GameEngine game):base(game)
 		{
 		}

@@ -1,6 +1,4 @@
 using System.Drawing;
-using Ixdaren.UI.Model;
-using Ixdaren.War.Map;
 namespace Ixdaren.War
 {
 	/// <summary>

@@ -37,7 +37,7 @@ namespace Ixdaren.War.Scenes
         //翻译鼠标键盘
         public virtual void TranseMessage(OperatingMessage msg, Point pt, long eventTime)
         {
-            if (msg != OperatingMessage.NOTSET)
+            if (msg != OperatingMessage.None)
             {
                 for (int i = 0; i < m_controls.Count; i++)
                 {

@@ -1,6 +1,5 @@
 #region
 using System.Drawing;
-using Ixdaren.War.Buffs;
 using Ixdaren.War.MetaData;
 using Ixdaren.War.Net;
 #endregion
