@@ -65,6 +65,7 @@ namespace Ixdaren.War
             // A blank or whitespace-only name returns before anything is written to m_userData.
             if (string.IsNullOrEmpty(m_editName.Text.Trim()))
             {
+                DialogResult = DialogResult.None;
                 return;
             }
             m_userData.m_userName = m_editName.Text.Trim();
@@ -106,6 +107,7 @@ namespace Ixdaren.War
             }
             catch (Exception)
             {
+                DialogResult = DialogResult.None;
                 MessageBox.Show("ip地址没有选择");
             }
             
