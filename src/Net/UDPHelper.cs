@@ -130,7 +130,8 @@ namespace Ixdaren.War.Net
             m_updBroadcastEndPoint = new IPEndPoint(IPAddress.Broadcast, port);
             m_udpEndPoint = new IPEndPoint(currentIp, m_udpPort);
             m_updSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-            m_updSocket.Bind(m_udpEndPoint);
+            // Linux delivers a broadcast only to a socket bound to the any-address.
+            m_updSocket.Bind(new IPEndPoint(IPAddress.Any, m_udpPort));
             m_updSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, 1);
             //socket设置广播选项
             m_messageSender = new MessageSender(m_updSocket, m_udpPort);
