@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.Drawing;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
 using Ixdaren.War;
@@ -62,18 +64,37 @@ namespace EggKillYou.Tests
 
         public void Send(int msg, int wParam, Point pt)
         {
-            Window.Invoke((MethodInvoker)delegate
+            Invoke(() =>
             {
                 Message m = Message.Create(Window.Handle, msg, (IntPtr)wParam, IntPtr.Zero);
                 Os.WndProc(ref m, pt);
             });
         }
 
-        /// <summary>A left button press and release at a screen point.</summary>
+        public void Invoke(Action action)
+        {
+            Window.Invoke((MethodInvoker)delegate { action(); });
+        }
+
+        /// <summary>
+        /// A left button press and release at a screen point, in one go: the window's own messages
+        /// carry the real pointer's position and would cancel a press in between.
+        /// </summary>
         public void Click(int x, int y)
         {
-            Send(0x0201, 0, new Point(x, y));
-            Send(0x0202, 0, new Point(x, y));
+            Invoke(() =>
+            {
+                Message m = Message.Create(Window.Handle, 0x0201, IntPtr.Zero, IntPtr.Zero);
+                Os.WndProc(ref m, new Point(x, y));
+                m.Msg = 0x0202;
+                Os.WndProc(ref m, new Point(x, y));
+            });
+        }
+
+        /// <summary>A private field of the program's own objects.</summary>
+        public static T Get<T>(object obj, string name)
+        {
+            return (T)obj.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(obj);
         }
 
         public void Key(Keys key, bool down)
@@ -81,14 +102,14 @@ namespace EggKillYou.Tests
             Send(down ? 0x0100 : 0x0101, (int)key, Point.Empty);
         }
 
-        public void Until(Func<bool> condition)
+        public void Until(Func<bool> condition, int seconds = 10, [CallerLineNumber] int line = 0)
         {
             Stopwatch watch = Stopwatch.StartNew();
             while (!condition())
             {
-                if (watch.ElapsedMilliseconds > 10000)
+                if (watch.ElapsedMilliseconds > seconds * 1000)
                 {
-                    throw new TimeoutException("condition not met in 10 s");
+                    throw new TimeoutException("condition at line " + line + " not met in " + seconds + " s");
                 }
                 Thread.Sleep(20);
             }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using Ixdaren.War;
 using Xunit;
@@ -9,11 +8,6 @@ namespace EggKillYou.Tests
 {
     public class LauchFormTests
     {
-        static T Get<T>(Form form, string name)
-        {
-            return (T)typeof(LauchForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-        }
-
         [Fact]
         public void BlankNameIsRefusedAndChosenSettingsAreSavedAndLoaded()
         {
@@ -22,14 +16,14 @@ namespace EggKillYou.Tests
             bool stayedOpen = false;
             form.Shown += delegate
             {
-                Get<Button>(form, "m_btnOK").PerformClick();
+                GameRunner.Get<Button>(form, "m_btnOK").PerformClick();
                 stayedOpen = form.DialogResult == DialogResult.None && form.Visible;
 
-                Get<TextBox>(form, "m_editName").Text = " 蛋 ";
-                Get<RadioButton>(form, "m_rbtnOpB").Checked = true;
-                Get<RadioButton>(form, "m_rbtnFullScreen").Checked = true;
-                Get<ComboBox>(form, "ipAddress").SelectedIndex = 0;
-                Get<Button>(form, "m_btnOK").PerformClick();
+                GameRunner.Get<TextBox>(form, "m_editName").Text = " 蛋 ";
+                GameRunner.Get<RadioButton>(form, "m_rbtnOpB").Checked = true;
+                GameRunner.Get<RadioButton>(form, "m_rbtnFullScreen").Checked = true;
+                GameRunner.Get<ComboBox>(form, "ipAddress").SelectedIndex = 0;
+                GameRunner.Get<Button>(form, "m_btnOK").PerformClick();
             };
             Assert.Equal(DialogResult.OK, form.ShowDialog());
             Assert.True(stayedOpen);
@@ -38,7 +32,7 @@ namespace EggKillYou.Tests
             Assert.Equal((int)Keys.Right, userData.m_rightKey);
             Assert.Equal((int)Keys.Space, userData.m_bombKey);
             Assert.Equal(1, userData.m_runMode);
-            Assert.Equal(Get<ComboBox>(form, "ipAddress").Items[0], LauchForm.CurrentIPAddress);
+            Assert.Equal(GameRunner.Get<ComboBox>(form, "ipAddress").Items[0], LauchForm.CurrentIPAddress);
 
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             Directory.CreateDirectory(folder);
@@ -57,9 +51,9 @@ namespace EggKillYou.Tests
                 Assert.Equal(1, loaded.m_runMode);
 
                 LauchForm second = new LauchForm(loaded);
-                Assert.False(Get<TextBox>(second, "m_editName").Enabled);
-                Assert.True(Get<RadioButton>(second, "m_rbtnOpB").Checked);
-                Assert.True(Get<RadioButton>(second, "m_rbtnFullScreen").Checked);
+                Assert.False(GameRunner.Get<TextBox>(second, "m_editName").Enabled);
+                Assert.True(GameRunner.Get<RadioButton>(second, "m_rbtnOpB").Checked);
+                Assert.True(GameRunner.Get<RadioButton>(second, "m_rbtnFullScreen").Checked);
             }
             finally
             {
