@@ -54,6 +54,23 @@ namespace EggKillYou.Tests
             Assert.Null(room.m_homeTeam[1]);
         }
 
+        /// <summary>开始游戏; the host's own game data.</summary>
+        static GameData StartMatch(GameRunner game)
+        {
+            game.Click(710, 520); // 开始游戏
+            game.Until(() => game.Engine.CurrentScene is MultGameScene);
+            return GameRunner.Get<GameData>(GameRunner.Get<GameHost>(game.Engine.UdpHelper, "m_gameHost"), "m_gameData");
+        }
+
+        /// <summary>Once the result shows: 退出游戏 back to the hall, then 取消 to the start scene.</summary>
+        static void LeaveMatch(GameRunner game)
+        {
+            game.Until(() => GameRunner.Get<TextButton>(game.Engine.CurrentScene, "m_exitButton").IsVisibled);
+            game.Click(310, 390); // 退出游戏
+            game.Until(() => game.Engine.CurrentScene == game.Engine.MultGameHallScene);
+            game.Click(660, 550); // 取消
+        }
+
         [Fact]
         public void HallListsRemoteRoomJoinsItAndGoesBack()
         {
@@ -118,8 +135,7 @@ namespace EggKillYou.Tests
                 game.Click(288, 77);
                 game.Until(() => game.Engine.UdpHelper.Me.m_unitNumber == 1);
 
-                game.Click(710, 520); // 开始游戏
-                game.Until(() => game.Engine.CurrentScene is MultGameScene);
+                StartMatch(game);
                 Assert.True(game.Engine.UdpHelper.m_isGaming);
 
                 game.Invoke(() => game.Engine.UdpHelper.ExitGame()); // the host leaves the match
@@ -136,14 +152,17 @@ namespace EggKillYou.Tests
             GameRunner.Run(RemotePlayer.NewUserData(), game =>
             {
                 HostRoom(game, remote, 0);
-                game.Click(710, 520); // 开始游戏
-                game.Until(() => game.Engine.CurrentScene is MultGameScene);
+                GameData hostData = StartMatch(game);
                 Scene scene = game.Engine.CurrentScene;
-
-                GameData hostData = GameRunner.Get<GameData>(GameRunner.Get<GameHost>(game.Engine.UdpHelper, "m_gameHost"), "m_gameData");
                 Unit hostRemote = hostData.m_playerUnitList[1];
                 Assert.Equal(4, hostRemote.m_playerIndex);
                 int startX = hostRemote.m_centerPos.X;
+
+                Unit hostMe = hostData.m_playerUnitList[0];
+                game.Key(Keys.Left, true);
+                game.Until(() => hostMe.m_siteCell.Column == 5);
+                game.Key(Keys.Left, false);
+                game.Until(() => hostMe.m_moveDirect == 0);
 
                 remote.Send(NetCmd.NC_PLAYERACTION, new byte[] { ActionType.MOVERIGHT }, remote.Me);
                 game.Until(() => hostRemote.m_siteCell.Column == 9);
@@ -161,11 +180,7 @@ namespace EggKillYou.Tests
                 game.Until(() => game.Engine.UdpHelper.Me.m_winCount == 1, 20);
                 Assert.True(hostRemote.m_isDestory);
                 Assert.Equal(1, GameRunner.Get<int>(scene, "m_result"));
-                game.Until(() => GameRunner.Get<TextButton>(scene, "m_exitButton").IsVisibled);
-
-                game.Click(310, 390); // 退出游戏
-                game.Until(() => game.Engine.CurrentScene == game.Engine.MultGameHallScene);
-                game.Click(660, 550); // 取消
+                LeaveMatch(game);
             });
         }
 
@@ -176,18 +191,13 @@ namespace EggKillYou.Tests
             GameRunner.Run(RemotePlayer.NewUserData(), game =>
             {
                 HostRoom(game, remote, 0);
-                game.Click(710, 520); // 开始游戏
-                game.Until(() => game.Engine.CurrentScene is MultGameScene);
-                GameData hostData = GameRunner.Get<GameData>(GameRunner.Get<GameHost>(game.Engine.UdpHelper, "m_gameHost"), "m_gameData");
+                GameData hostData = StartMatch(game);
                 hostData.m_gameTick = 10;
 
                 game.Until(() => game.Engine.UdpHelper.Me.m_loseCount == 1);
                 game.Until(() => hostData.m_isGameOver);
                 Assert.Equal(0, game.Engine.UdpHelper.Me.m_winCount);
-                game.Until(() => GameRunner.Get<TextButton>(game.Engine.CurrentScene, "m_exitButton").IsVisibled);
-                game.Click(310, 390); // 退出游戏
-                game.Until(() => game.Engine.CurrentScene == game.Engine.MultGameHallScene);
-                game.Click(660, 550); // 取消
+                LeaveMatch(game);
             });
         }
     }
