@@ -102,6 +102,16 @@ namespace EggKillYou.Tests
                 remote.Broadcast(NetCmd.NC_PLAYERLEAVED, DataParser.GetRoomData(room), DataParser.GetPlayerData(me));
                 game.Until(() => game.Engine.CurrentScene == hall);
 
+                game.Click(90, 550); // 创建游戏
+                game.Click(710, 550); // 取消
+                Assert.Same(hall, game.Engine.CurrentScene);
+                game.Click(90, 550); // 创建游戏
+                game.Click(90, 550); // 确定
+                game.Until(() => game.Engine.CurrentScene is MultGameRoomScene);
+                game.Click(710, 570); // 取消: the host's leaving closes the room
+                Assert.Same(hall, game.Engine.CurrentScene);
+                Assert.Null(game.Engine.UdpHelper.Room);
+
                 me.m_winCount = 4;
                 game.Click(660, 550); // 取消
                 Assert.IsType<WaitStartScene>(game.Engine.CurrentScene);

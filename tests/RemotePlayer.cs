@@ -84,6 +84,7 @@ namespace EggKillYou.Tests
             userData.m_leftKey = (int)System.Windows.Forms.Keys.Left;
             userData.m_rightKey = (int)System.Windows.Forms.Keys.Right;
             userData.m_bombKey = (int)System.Windows.Forms.Keys.Space;
+            userData.m_runMode = 1; // full screen
             return userData;
         }
     }
