@@ -78,12 +78,9 @@ namespace Ixdaren.War
 
         public void ReleaseDDraw()
         {
-            if (m_backSurface != null)
-            {
-                m_backSurface.Dispose();
-                m_primarySurface.Dispose();
-                m_device.Dispose();
-            }
+            m_backSurface.Dispose();
+            m_primarySurface.Dispose();
+            m_device.Dispose();
         }
 
         /// <summary>

@@ -42,14 +42,9 @@ namespace Microsoft.DirectX.DirectDraw
             m_description = description;
         }
 
-        /// <summary>A surface of the description's size, or the bitmap's where it gives none, holding the bitmap.</summary>
+        /// <summary>A surface of the description's size holding the bitmap, stretched to it.</summary>
         public Surface(Bitmap bitmap, SurfaceDescription description, Device device)
         {
-            if (description.Width <= 0 || description.Height <= 0)
-            {
-                description.Width = bitmap.Width;
-                description.Height = bitmap.Height;
-            }
             m_bitmap = new Bitmap(description.Width, description.Height);
             using (Graphics g = Graphics.FromImage(m_bitmap))
             {
