@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Ixdaren.War;
@@ -53,18 +54,7 @@ namespace EggKillYou.Tests
 
         void SendTo(IPEndPoint endPoint, byte cmd, byte[][] parts)
         {
-            int length = 0;
-            foreach (byte[] part in parts)
-            {
-                length += part.Length;
-            }
-            byte[] body = new byte[length];
-            length = 0;
-            foreach (byte[] part in parts)
-            {
-                part.CopyTo(body, length);
-                length += part.Length;
-            }
+            byte[] body = parts.SelectMany(part => part).ToArray();
             byte[] data = DataParser.ComponseData(new MessageFlag(cmd, Player.m_playerIp), body);
             m_udp.Send(data, data.Length, endPoint);
         }
