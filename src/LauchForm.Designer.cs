@@ -78,7 +78,6 @@ namespace Ixdaren.War
             // 
             // m_btnOK
             // 
-            this.m_btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.m_btnOK.Location = new System.Drawing.Point(161, 169);
             this.m_btnOK.Name = "m_btnOK";
             this.m_btnOK.Size = new System.Drawing.Size(75, 23);

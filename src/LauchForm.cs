@@ -65,7 +65,6 @@ namespace Ixdaren.War
             // A blank or whitespace-only name returns before anything is written to m_userData.
             if (string.IsNullOrEmpty(m_editName.Text.Trim()))
             {
-                DialogResult = DialogResult.None;
                 return;
             }
             m_userData.m_userName = m_editName.Text.Trim();
@@ -104,10 +103,10 @@ namespace Ixdaren.War
                 // With no item chosen, SelectedItem is null and this throws. The name, keys and
                 // mode above are already saved, and CurrentIPAddress keeps its old value.
                 CurrentIPAddress = ipAddress.SelectedItem.ToString();
+                DialogResult = DialogResult.OK;
             }
             catch (Exception)
             {
-                DialogResult = DialogResult.None;
                 MessageBox.Show("ip地址没有选择");
             }
             

@@ -14,9 +14,19 @@ namespace EggKillYou.Tests
             UserData userData = new UserData();
             LauchForm form = new LauchForm(userData);
             bool stayedOpen = false;
-            form.Shown += delegate
+            // Under Mono the dialog's loop ends after a message in which it began to close, and runs
+            // BeginInvoke callbacks without such a check: the refused click and the next step are
+            // each a timer message of their own.
+            Timer timer = new Timer();
+            int ticks = 0;
+            timer.Tick += delegate
             {
-                GameRunner.Get<Button>(form, "m_btnOK").PerformClick();
+                if (++ticks == 1)
+                {
+                    GameRunner.Get<Button>(form, "m_btnOK").PerformClick();
+                    return;
+                }
+                timer.Stop();
                 stayedOpen = form.DialogResult == DialogResult.None && form.Visible;
 
                 GameRunner.Get<TextBox>(form, "m_editName").Text = " 蛋 ";
@@ -25,6 +35,7 @@ namespace EggKillYou.Tests
                 GameRunner.Get<ComboBox>(form, "ipAddress").SelectedIndex = 0;
                 GameRunner.Get<Button>(form, "m_btnOK").PerformClick();
             };
+            form.Shown += delegate { timer.Start(); };
             Assert.Equal(DialogResult.OK, form.ShowDialog());
             Assert.True(stayedOpen);
             Assert.Equal("蛋", userData.m_userName);
