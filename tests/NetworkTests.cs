@@ -207,6 +207,9 @@ namespace EggKillYou.Tests
                 game.Until(() => game.Engine.UdpHelper.Me.m_loseCount == 1);
                 game.Until(() => hostData.m_isGameOver);
                 Assert.Equal(0, game.Engine.UdpHelper.Me.m_winCount);
+                // The host has sent its last game data; once it has arrived the timer reads 0.
+                System.Threading.Thread.Sleep(500);
+                Assert.Equal(0, GameRunner.Get<GameData>(game.Engine.CurrentScene, "m_gameData").m_gameTick);
                 LeaveMatch(game);
             });
         }

@@ -173,7 +173,7 @@ namespace Ixdaren.War.Net
                         }
                     }
                 }
-                if ((team1 && team2) || m_gameTick < 0)
+                if ((team1 && team2) || m_gameTick <= 0)
                 {
                     for (int i = 0; i < m_room.m_homeTeam.Length; i++)
                     {
