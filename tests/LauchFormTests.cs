@@ -14,9 +14,9 @@ namespace EggKillYou.Tests
             UserData userData = new UserData();
             LauchForm form = new LauchForm(userData);
             bool stayedOpen = false;
-            // Under Mono the dialog's loop ends after a message in which it began to close, and runs
-            // BeginInvoke callbacks without such a check: the refused click and the next step are
-            // each a timer message of their own.
+            // Under Mono the dialog's loop ends after a message in which it began to close; steps
+            // posted with BeginInvoke ran with no such check between them, so the refused click and
+            // the next step are each a timer message of their own.
             Timer timer = new Timer();
             int ticks = 0;
             timer.Tick += delegate
