@@ -46,7 +46,7 @@ namespace Ixdaren.War.Net
         public static MessageFlag GetMessageFlag(byte[] data, int startIndex)
         {
             MessageFlag flag = new MessageFlag();
-            flag.m_cmd = data[0];
+            flag.m_cmd = data[startIndex];
             byte[] ip = new byte[32];
             Array.Copy(data, startIndex + 1, ip, 0, 32);
             flag.m_ip = Trim(Encoding.UTF8.GetString(ip));

@@ -240,7 +240,7 @@ namespace Ixdaren.War.Net
             {
                 if (m_barrierArray[i] != null && m_barrierArray[i].m_isDestory == true)
                 {
-                    m_barrierArray[i] = null;
+                    RemoveBarrier(i);
                 }
             }
         }

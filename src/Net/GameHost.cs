@@ -61,6 +61,7 @@ namespace Ixdaren.War.Net
                     {
                         System.Console.WriteLine("GameHost.Runing - Leave : game over");
                         m_isRuuning = false;
+                        m_hStopRun.Set();
                         return;
                     }
                 }
