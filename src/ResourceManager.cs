@@ -335,9 +335,8 @@ namespace Ixdaren.War
                 description.Height = bitmap.Height;
                 description.Width = bitmap.Width;
                 
-                // The background surface is built from the 10.gif bitmap, not from the za.JPG
-                // bitmap loaded above.
-                m_bgSurface = new Surface(bitmap, description, m_ddraw.Device);
+                // The background surface is built from the za.JPG bitmap loaded above.
+                m_bgSurface = new Surface(bitmapBg, description, m_ddraw.Device);
 
                 XmlDocument xmlObjectDoc = new XmlDocument();
                 // Unit definitions come from the embedded Objects.xml. A missing stream or

@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
@@ -22,6 +23,11 @@ namespace EggKillYou.Tests
 
             Assert.NotNull(res.FireSurface);
             Assert.NotNull(res.BgSurface);
+            // The background is the in-game background image, za.JPG.
+            using (Bitmap bg = new Bitmap(typeof(ResourceManager).Assembly.GetManifestResourceStream("Ixdaren.War.Shit.Resources.za.JPG")))
+            {
+                Assert.Equal(bg.GetPixel(0, 0), GameRunner.Get<Bitmap>(res.BgSurface, "m_bitmap").GetPixel(0, 0));
+            }
             Assert.NotNull(res.AddShitSurface);
             Assert.NotNull(res.AddPowerSurface);
             Assert.NotNull(res.AddSpeedSurface);
