@@ -174,6 +174,21 @@ namespace EggKillYou.Tests
                 game.Key(Keys.Left, false);
                 game.Until(() => hostMe.m_moveDirect == 0);
 
+                // With all four held, the first released and pressed again, it is the newest.
+                foreach (Keys key in new[] { Keys.Up, Keys.Down, Keys.Left, Keys.Right })
+                {
+                    game.Key(key, true);
+                }
+                game.Key(Keys.Up, false);
+                game.Until(() => hostMe.m_moveDirect == ActionType.MOVERIGHT);
+                game.Key(Keys.Up, true);
+                game.Until(() => hostMe.m_moveDirect == ActionType.MOVEUP);
+                foreach (Keys key in new[] { Keys.Up, Keys.Down, Keys.Left, Keys.Right })
+                {
+                    game.Key(key, false);
+                }
+                game.Until(() => hostMe.m_moveDirect == 0);
+
                 remote.Send(NetCmd.NC_PLAYERACTION, new byte[] { ActionType.MOVERIGHT }, remote.Me);
                 game.Until(() => hostRemote.m_siteCell.Column == 9);
                 Assert.True(hostRemote.m_centerPos.X > startX);

@@ -87,8 +87,7 @@ namespace Ixdaren.War.Scenes
             }
         }
         /// <summary>
-        /// Clears the key and shifts the later entries left. The loop stops at Length-2, so the
-        /// last slot is never pulled forward.
+        /// Clears the key and shifts the later entries left.
         /// </summary>
         private void OutKey(int[] __dir, int key)
         {
@@ -102,7 +101,7 @@ namespace Ixdaren.War.Scenes
                     break;
                 }
             }
-            for (int i = destIndex; i < __dir.Length - 2; i++)
+            for (int i = destIndex; i < __dir.Length - 1; i++)
             {
                 __dir[i] = __dir[i + 1];
                 __dir[i + 1] = 0;
