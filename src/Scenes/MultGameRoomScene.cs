@@ -143,11 +143,9 @@ namespace Ixdaren.War.Scenes
         {
             // Background comes first so that the text and sprites drawn later are painted over it.
             m_game.Ddraw.DrawImageColorKey(ResourceManager.GetInstance(m_game.Ddraw).m_roomSurface, new Point(0, 0), new Rectangle(0, 0, 800, 600));
-            // The room name is read before the null check on Room below, so this line runs even
-            // when Room is null.
-            m_game.Ddraw.DrawText(m_game.UdpHelper.Room.m_roomName, new System.Drawing.Rectangle(242, 5, 317, 30), Color.Black);
             if (m_game.UdpHelper.Room != null)
             {
+                m_game.Ddraw.DrawText(m_game.UdpHelper.Room.m_roomName, new System.Drawing.Rectangle(242, 5, 317, 30), Color.Black);
                 //render People
                 for (int i = 0; i < m_game.UdpHelper.Room.m_homeTeam.Length; i++)
                 {

@@ -117,11 +117,14 @@ namespace Ixdaren.War.UI
             if (m_isMultLine)
             {
                 // Each line is 20 pixels below the one before; empty slots are skipped.
-                for (int i = 0; i < m_textList.Length; i++)
+                lock (m_multTextLock)
                 {
-                    if (m_textList[i] != null)
+                    for (int i = 0; i < m_textList.Length; i++)
                     {
-                        m_game.Ddraw.DrawText(m_textList[i], Position.X + 2, Rect.Top + i * 20 + 2, Color.Black);
+                        if (m_textList[i] != null)
+                        {
+                            m_game.Ddraw.DrawText(m_textList[i], Position.X + 2, Rect.Top + i * 20 + 2, Color.Black);
+                        }
                     }
                 }
             }

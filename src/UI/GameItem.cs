@@ -88,17 +88,18 @@ namespace Ixdaren.War.UI
 
         #region Render
         Graphics m_g;
+        Font m_font = new Font("宋体", 9);
         private bool m_isMouseOver;
         public override void Render()
         {
-            SizeF textLen = m_g.MeasureString(m_text, new Font("宋体", 9));
+            SizeF textLen = m_g.MeasureString(m_text, m_font);
 
 
             int x = this.Position.X;
-            // Centers the text vertically. The horizontal offset adds Position.X twice when drawn.
+            // Centers the text vertically.
             int y = (this.Size.Height - (int)textLen.Height) / 2;
 
-            m_game.Ddraw.DrawText(m_text, Position.X + ((int)x), Position.Y + ((int)y), m_textColor);
+            m_game.Ddraw.DrawText(m_text, (int)x, Position.Y + ((int)y), m_textColor);
         } 
         #endregion
     }

@@ -33,10 +33,11 @@ namespace Ixdaren.War.UI
 
         #region Render
         Graphics m_g;
+        Font m_font = new Font("宋体", 9);
         private bool m_isMouseOver;
         public override void Render()
         {
-            SizeF textLen = m_g.MeasureString(m_text, new Font("宋体", 9));
+            SizeF textLen = m_g.MeasureString(m_text, m_font);
 
             // Centers the label; for a 60-pixel-wide text on a 127 button, x = 33.
             int x = (this.Size.Width - (int)textLen.Width) / 2;
