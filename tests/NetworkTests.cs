@@ -175,7 +175,8 @@ namespace EggKillYou.Tests
                 game.Until(() => hostMe.m_moveDirect == 0);
 
                 // With all four held, the first released and pressed again, it is the newest.
-                foreach (Keys key in new[] { Keys.Up, Keys.Down, Keys.Left, Keys.Right })
+                Keys[] arrows = { Keys.Up, Keys.Down, Keys.Left, Keys.Right };
+                foreach (Keys key in arrows)
                 {
                     game.Key(key, true);
                 }
@@ -183,7 +184,7 @@ namespace EggKillYou.Tests
                 game.Until(() => hostMe.m_moveDirect == ActionType.MOVERIGHT);
                 game.Key(Keys.Up, true);
                 game.Until(() => hostMe.m_moveDirect == ActionType.MOVEUP);
-                foreach (Keys key in new[] { Keys.Up, Keys.Down, Keys.Left, Keys.Right })
+                foreach (Keys key in arrows)
                 {
                     game.Key(key, false);
                 }
