@@ -226,7 +226,7 @@ namespace Ixdaren.War.Net
             {
                 for (int j = 0; j < gameData.m_colCount; j++)
                 {
-                    MapCell2 cell = (MapCell2)gameData.m_cells[i * gameData.m_colCount + j];
+                    MapCell2 cell = gameData.m_cells[i * gameData.m_colCount + j];
                     tempData[(i * gameData.m_colCount + j) * 2] = Convert.ToByte(cell.Value);
                     int isD = Convert.ToInt32(cell.m_isDangerous);
                     int value = cell.m_addEffect;
@@ -377,111 +377,61 @@ namespace Ixdaren.War.Net
 
         private static string Trim(string srcString)
         {
-            string tempStr = srcString;
-            return tempStr.Trim(new char[] { (char)0 });
+            return srcString.Trim(new char[] { (char)0 });
         }
 
         public static byte GetTwoIntData(int v1,int v2)
         {
-            int sum1 = v1 << 4;
-            int sum2 = sum1 | v2;
-
-            return (Byte)sum2;
+            return (byte)(v1 << 4 | v2);
         }
         public static void GetTwoInt(byte value, out int v1,out int v2)
         {
-            int temp2 = (int)value;
-            v2 = temp2 & 15;
-                temp2 = (int)value;
-            v1 = temp2 >> 4;      
+            v2 = value & 15;
+            v1 = value >> 4;
         }
 
         public static byte[] GetStringData(string text)
         {
-              byte[] data = Encoding.UTF8.GetBytes(text);
-              
-              return data; 
+            return Encoding.UTF8.GetBytes(text);
         }
 
         public static string GetString(byte[] data, int startIndex,int dataLength)
         {
-            string message = Encoding.UTF8.GetString(data, startIndex, dataLength - startIndex);
-            return message;
+            return Encoding.UTF8.GetString(data, startIndex, dataLength - startIndex);
         }
 
         public static byte[] GetIntData2(int value)
         {
             byte[] one = new byte[2];
-            int temp1 = (int)value;
-            int dat1 = temp1 & 255;
-
-            one[0] = (Byte)dat1;
-
-            int temp2 = (int)value;
-            int dat2 = temp2 >> 8;
-
-            one[1] = (Byte)dat2;
+            one[0] = (byte)(value & 255);
+            one[1] = (byte)(value >> 8);
 
             return one;
         }
 
         public static int GetInt2(byte[] data, int startIndex)
         {
-            int dat1 = data[startIndex];
-            int temp2 = (int)data[startIndex + 1];
-            int dat2= temp2 << 8;
-            
-
-            int sum =dat2 | dat1;
-
-            return sum;
-
+            return data[startIndex + 1] << 8 | data[startIndex];
         }
 
         public static byte[] GetPointData(System.Drawing.Point pt)
         {
             byte[] poi = new byte[4];
-            int temp1 = (int)pt.X;
-            int dat1 = temp1 & 255;
-
-            poi[0] = (Byte)dat1;
-
-            int temp2 = (int)pt.X;
-            int dat2 = temp2 >> 8;
-
-            poi[1] = (Byte)dat2;
-
-            int temp3 = (int)pt.Y;
-            int dat3 = temp3 & 255;
-
-            poi[2] = (Byte)dat3;
-
-            int temp4 = (int)pt.Y;
-            int dat4 = temp4 >> 8;
-
-            poi[3] = (Byte)dat4;
+            poi[0] = (byte)(pt.X & 255);
+            poi[1] = (byte)(pt.X >> 8);
+            poi[2] = (byte)(pt.Y & 255);
+            poi[3] = (byte)(pt.Y >> 8);
 
             return poi;
         }
 
         public static Point GetPoint(byte[] data, int startIndex)
         {
-            Point sp;
-            sp = new Point();
-            int dat1 = (int)data[startIndex];
-            int temp2 = (int)data[startIndex+1];
-            int dat2 = temp2 << 8;
-            
-            sp.X = dat2 | dat1;
-
-            int dat3 = (int)data[startIndex + 2];
-            int temp4 = (int)data[startIndex + 3];
-            int dat4 = temp4 << 8;
-
-            sp.Y = dat4 | dat3;
+            Point sp = new Point();
+            sp.X = data[startIndex + 1] << 8 | data[startIndex];
+            sp.Y = data[startIndex + 3] << 8 | data[startIndex + 2];
 
             return sp;
-
         }
         #endregion
 

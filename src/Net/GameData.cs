@@ -97,27 +97,27 @@ namespace Ixdaren.War.Net
             if (player1 == null)
                 return;
 
-            if (action.m_actionType == (int)ActionType.MOVELEFT)
+            if (action.m_actionType == ActionType.MOVELEFT)
             {
                 player1.SetMoveDirect(ActionType.MOVELEFT);
             }
-            else if (action.m_actionType == (int)ActionType.MOVEUP)
+            else if (action.m_actionType == ActionType.MOVEUP)
             {
                 player1.SetMoveDirect(ActionType.MOVEUP);
             }
-            else if (action.m_actionType == (int)ActionType.MOVERIGHT)
+            else if (action.m_actionType == ActionType.MOVERIGHT)
             {
                 player1.SetMoveDirect(ActionType.MOVERIGHT);
             }
-            else if (action.m_actionType == (int)ActionType.MOVEDOWN)
+            else if (action.m_actionType == ActionType.MOVEDOWN)
             {
                 player1.SetMoveDirect(ActionType.MOVEDOWN);
             }
-            else if (action.m_actionType == (int)ActionType.NOTMOVE)
+            else if (action.m_actionType == ActionType.NOTMOVE)
             {
                 player1.SetMoveDirect(ActionType.NOTMOVE);
             }
-            else if (action.m_actionType == (int)ActionType.ATTCK)
+            else if (action.m_actionType == ActionType.ATTCK)
             {
                 player1.m_isSetBomb = true;
             }

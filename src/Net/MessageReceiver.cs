@@ -61,7 +61,7 @@ namespace Ixdaren.War.Net
 
                 #region 메시지 처리
                 #region 게임데이터
-                if (cmd == (byte)NetCmd.NC_GAMEDATA)
+                if (cmd == NetCmd.NC_GAMEDATA)
                 {
                     int p = data[dataLength - 1];
                     if (p == cmd && m_udpClient.Room != null)
@@ -72,7 +72,7 @@ namespace Ixdaren.War.Net
                 #endregion
 
                 #region 명령
-                else if (cmd == (byte)NetCmd.NC_PLAYERACTION)
+                else if (cmd == NetCmd.NC_PLAYERACTION)
                 {
                     int actionType = Convert.ToInt32(data[MessageFlag.DataLength]);
                     ActionData action = new ActionData(actionType);
@@ -84,7 +84,7 @@ namespace Ixdaren.War.Net
                 #endregion
 
                 #region 텍스트 데이터
-                else if (cmd == (byte)NetCmd.NC_GAMETEXT)
+                else if (cmd == NetCmd.NC_GAMETEXT)
                 {
                     PlayerData player = DataParser.GetPlayer(data, MessageFlag.DataLength);
 
@@ -96,7 +96,7 @@ namespace Ixdaren.War.Net
                 #endregion
 
                 #region 패배
-                else if (cmd == (byte)NetCmd.NC_FAILURE)
+                else if (cmd == NetCmd.NC_FAILURE)
                 {
                     PlayerData player = DataParser.GetPlayer(data, MessageFlag.DataLength);
 
@@ -105,7 +105,7 @@ namespace Ixdaren.War.Net
                 #endregion
 
                 #region 승리
-                else if (cmd == (byte)NetCmd.NC_VICTORY)
+                else if (cmd == NetCmd.NC_VICTORY)
                 {
                     PlayerData player = DataParser.GetPlayer(data, MessageFlag.DataLength);
 
@@ -114,7 +114,7 @@ namespace Ixdaren.War.Net
                 #endregion
 
                 #region 떠나기
-                else if (cmd == (byte)NetCmd.NC_EXITGAME)
+                else if (cmd == NetCmd.NC_EXITGAME)
                 {
                     Room room = DataParser.GetRoom(data, MessageFlag.DataLength);
                     PlayerData player = DataParser.GetPlayer(data, MessageFlag.DataLength + 
@@ -128,7 +128,7 @@ namespace Ixdaren.War.Net
                 else
                 {
                 #region 게임 방 생성됨
-                    if (cmd == (byte)NetCmd.NC_GAMECREATE)
+                    if (cmd == NetCmd.NC_GAMECREATE)
                     {
                         if (NotMySelf(messageFlag.m_ip))
                         {
@@ -140,7 +140,7 @@ namespace Ixdaren.War.Net
                 #endregion
 
                 #region 게임 방 파괴됨
-                    else if (cmd == (byte)NetCmd.NC_GAMEDESTORY)
+                    else if (cmd == NetCmd.NC_GAMEDESTORY)
                     {
                         if (NotMySelf(messageFlag.m_ip))
                         {
@@ -152,7 +152,7 @@ namespace Ixdaren.War.Net
                 #endregion
 
                 #region 플레이어가 게임에 들어감(현재는 로컬에서 관리됨) 나도 돌려준다
-                    else if (cmd == (byte)NetCmd.NC_PLAYERJOINING)
+                    else if (cmd == NetCmd.NC_PLAYERJOINING)
                     {
                             PlayerData player = DataParser.GetPlayer(data, MessageFlag.DataLength);
 
@@ -161,7 +161,7 @@ namespace Ixdaren.War.Net
                 #endregion
 
                 #region 플레이어가 게임에 들어옴 나는 빼고 다른 사람 모두에게 돌려준다.
-                    else if (cmd == (byte)NetCmd.NC_PLAYERJOINED)
+                    else if (cmd == NetCmd.NC_PLAYERJOINED)
                     {
                         if (NotMySelf(messageFlag.m_ip))
                         {
@@ -174,7 +174,7 @@ namespace Ixdaren.War.Net
                 #endregion
 
                 #region 플레이어가 게임에서 나감(현재는 로컬에서 관리됨) 나도 돌려준다.
-                    else if (cmd == (byte)NetCmd.NC_PLAYERLEAVING)
+                    else if (cmd == NetCmd.NC_PLAYERLEAVING)
                     {
                         PlayerData player = DataParser.GetPlayer(data, MessageFlag.DataLength);
                        m_udpClient.OnPlayerLeaving(player);
@@ -182,7 +182,7 @@ namespace Ixdaren.War.Net
                 #endregion
 
                 #region 플레이어가 게임에서 나감 나는 빼고 다른 사람 모두에게 돌려준다.
-                    else if (cmd == (byte)NetCmd.NC_PLAYERLEAVED)
+                    else if (cmd == NetCmd.NC_PLAYERLEAVED)
                     {
                         if (NotMySelf(messageFlag.m_ip))
                         {
@@ -195,7 +195,7 @@ namespace Ixdaren.War.Net
                 #endregion
 
                 #region 플레이어가 forcing 변경을 요청함(현재는 로컬에서 관리됨) 나도 돌려준다.
-                    else if (cmd == (byte)NetCmd.NC_CHANGEFORCEING)
+                    else if (cmd == NetCmd.NC_CHANGEFORCEING)
                     {
                         int left=8;
                         int right=8;
@@ -208,7 +208,7 @@ namespace Ixdaren.War.Net
                 #endregion
 
                 #region 플레이어가 forcing 변경을 함
-                    else if (cmd == (byte)NetCmd.NC_CHANGEFORCED)
+                    else if (cmd == NetCmd.NC_CHANGEFORCED)
                     {
                             Room room = DataParser.GetRoom(data, MessageFlag.DataLength);
                             PlayerData player = DataParser.GetPlayer(data, MessageFlag.DataLength +
@@ -218,10 +218,9 @@ namespace Ixdaren.War.Net
                 #endregion
 
                 #region 플레이어가 uniting 변경을 요청함(현재는 로컬에서 관리됨) 나도 돌려준다.
-                    else if (cmd == (byte)NetCmd.NC_CHANGEUNITING)
+                    else if (cmd == NetCmd.NC_CHANGEUNITING)
                     {
-                        int unitindex = 0;
-                        unitindex = Convert.ToInt32(data[MessageFlag.DataLength]);
+                        int unitindex = Convert.ToInt32(data[MessageFlag.DataLength]);
 
                         PlayerData player = DataParser.GetPlayer(data, MessageFlag.DataLength + 1);
                        m_udpClient.OnPlayerChangeUniting(unitindex, player);
@@ -229,7 +228,7 @@ namespace Ixdaren.War.Net
                 #endregion
 
                 #region 플레이어가 uniting 변경을 함
-                    else if (cmd == (byte)NetCmd.NC_CHANGEUNITED)
+                    else if (cmd == NetCmd.NC_CHANGEUNITED)
                     {
                             Room room = DataParser.GetRoom(data, MessageFlag.DataLength);
                             PlayerData player = DataParser.GetPlayer(data, MessageFlag.DataLength +
@@ -239,7 +238,7 @@ namespace Ixdaren.War.Net
                 #endregion
 
                 #region 게임이 시작됨
-                    else if (cmd == (byte)NetCmd.NC_GAMESTART)
+                    else if (cmd == NetCmd.NC_GAMESTART)
                     {
 
                         Room room = DataParser.GetRoom(data, MessageFlag.DataLength);
@@ -248,7 +247,7 @@ namespace Ixdaren.War.Net
                 #endregion
 
                 #region 게임이 검색됨
-                    else if (cmd == (byte)NetCmd.NC_SEARCHGAME)
+                    else if (cmd == NetCmd.NC_SEARCHGAME)
                     {
                        m_udpClient.OnSearchGame(messageFlag.m_ip);
                     }

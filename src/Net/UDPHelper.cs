@@ -327,10 +327,9 @@ namespace Ixdaren.War.Net
         /// <param name="action">玩家动作类</param>
         public void SendAction(ActionData action)
         {
-            byte[] act ={ Convert.ToByte(action.m_actionType) };
             byte[] player = DataParser.GetPlayerData(m_me);
             byte[] tmp = new byte[69];
-            tmp[0] = act[0];
+            tmp[0] = Convert.ToByte(action.m_actionType);
             Array.Copy(player, 0, tmp, 1, 68);
             MessageFlag mf = new MessageFlag(53, m_updIp);
             byte[] dataPackage = DataParser.ComponseData(mf, tmp);

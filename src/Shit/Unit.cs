@@ -117,7 +117,7 @@ namespace Ixdaren.War.Shit
             // Release the old cell only if this unit still occupies it, so another object that has
             // since taken that cell keeps its slot. Each cell holds at most one tag object, and
             // that occupancy is what blocks movement.
-            if ((this.m_siteCell != null) && ((object)(this.m_siteCell.m_tagObject as Unit) == (object)this))
+            if ((this.m_siteCell != null) && (this.m_siteCell.m_tagObject == this))
             {
                 this.m_siteCell.m_tagObject = null;
             }

@@ -99,7 +99,7 @@ namespace Ixdaren.War.UI
             // Centers the text vertically.
             int y = (this.Size.Height - (int)textLen.Height) / 2;
 
-            m_game.Ddraw.DrawText(m_text, (int)x, Position.Y + ((int)y), m_textColor);
+            m_game.Ddraw.DrawText(m_text, x, Position.Y + y, m_textColor);
         } 
         #endregion
     }
