@@ -33,27 +33,27 @@ namespace Ixdaren.War
 			{
 				// Ticks are 100 ns units; dividing by 10000 gives milliseconds, so 25,000,000
 				// ticks become 2500.
-				OnOperatingMessage(OperatingMessage.MouseMove,pt,DateTime.Now.Ticks/10000);			
+				OnOperatingMessage(OperatingMessage.MouseMove,pt,DateTime.Now.Ticks/TimeSpan.TicksPerMillisecond);			
 				return;
 			}		  
 			if(m.Msg == WM_LBUTTONDOWN)	//鼠标左键按下
 			{
-				OnOperatingMessage(OperatingMessage.LButtonDown,pt,DateTime.Now.Ticks/10000);
+				OnOperatingMessage(OperatingMessage.LButtonDown,pt,DateTime.Now.Ticks/TimeSpan.TicksPerMillisecond);
 				return;
 			}	
 			if(m.Msg == WM_LBUTTONUP)	//鼠标左键抬起
 			{
-				OnOperatingMessage(OperatingMessage.LButtonUp,pt,DateTime.Now.Ticks/10000);
+				OnOperatingMessage(OperatingMessage.LButtonUp,pt,DateTime.Now.Ticks/TimeSpan.TicksPerMillisecond);
 				return;
 			}	
 			if(m.Msg == WM_LBUTTONDBCLICK)	//鼠标左键双击
 			{
-				OnOperatingMessage(OperatingMessage.LButtonDBClick,pt,DateTime.Now.Ticks/10000);
+				OnOperatingMessage(OperatingMessage.LButtonDBClick,pt,DateTime.Now.Ticks/TimeSpan.TicksPerMillisecond);
 				return;
 			}
 			if(m.Msg == WM_RBUTTONDOWN)	//鼠标右键按下
 			{
-				OnOperatingMessage(OperatingMessage.RButtonDown,pt,DateTime.Now.Ticks/10000);
+				OnOperatingMessage(OperatingMessage.RButtonDown,pt,DateTime.Now.Ticks/TimeSpan.TicksPerMillisecond);
 				return;
 			}
 			if(m.Msg == WM_KEYDOWN)	//键盘按键按下
@@ -61,18 +61,18 @@ namespace Ixdaren.War
               // For key messages the point carries the virtual key code from WParam in X instead
               // of a cursor coordinate.
               pt.X = (int)m.WParam;
-				OnOperatingMessage(OperatingMessage.KeyDown,pt,DateTime.Now.Ticks/10000);
+				OnOperatingMessage(OperatingMessage.KeyDown,pt,DateTime.Now.Ticks/TimeSpan.TicksPerMillisecond);
 				return;
 			}
 			if(m.Msg == WM_KEYUP)	//键盘按键松开
 			{
                 pt.X = (int)m.WParam;
-				OnOperatingMessage(OperatingMessage.KeyUp,pt,DateTime.Now.Ticks/10000);
+				OnOperatingMessage(OperatingMessage.KeyUp,pt,DateTime.Now.Ticks/TimeSpan.TicksPerMillisecond);
 				return;
 			}
 			// Messages matching no handled type still reach the engine as None, giving it a call
 			// per window message.
-			OnOperatingMessage(OperatingMessage.None,pt,DateTime.Now.Ticks/10000);
+			OnOperatingMessage(OperatingMessage.None,pt,DateTime.Now.Ticks/TimeSpan.TicksPerMillisecond);
 		}
 	}
 }

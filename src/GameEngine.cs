@@ -168,7 +168,7 @@ namespace Ixdaren.War
                     m_lastTicks = m_currentTicks;
                     // 10,000,000 ticks is one second, so m_fps holds the number of frames drawn in
                     // the last second.
-                    if (m_lastTicks - m_endTicks > 10 * 1000000) //计算FPS
+                    if (m_lastTicks - m_endTicks > TimeSpan.TicksPerSecond) //计算FPS
                     {
                         m_endTicks = m_lastTicks;
                         m_fps = m_frames;

@@ -461,7 +461,7 @@ namespace Ixdaren.War
         public Surface GetSurface(int unitNumber, int actionType, int currentDirect, int actionIndex)
         {
             
-            if(actionType == 0)
+            if(actionType == ActionType.Stand)
             {
                 UnitStructure structure = m_unitStructures[unitNumber];
                 // currentDirect is 1-based (1 to 4), so it is shifted down before indexing the
@@ -471,7 +471,7 @@ namespace Ixdaren.War
                 // the array.
                 return structure.m_standSurfaces[(currentDirect - 1) * structure.m_standResetFrame + actionIndex];
             }
-            else if(actionType == 1)
+            else if(actionType == ActionType.Move)
             {
                 UnitStructure structure = m_unitStructures[unitNumber];
                 // This uses the same layout as the stand frames, with blocks of moveResetFrame per

@@ -60,7 +60,7 @@ namespace Ixdaren.War.Maps
                         // which keeps row 6 clear for the players.
                         if (i % 2 == 1)
                         {
-                            Unit unit = new Unit(8, gameData.m_cells[i * colCount + j], 11, 1, "树");
+                            Unit unit = new Unit(8, gameData.m_cells[i * colCount + j], 11, ObjectType.UT_BARRIER, "树");
                             gameData.AddBarrier(unit);
                         }
                     }
@@ -69,7 +69,7 @@ namespace Ixdaren.War.Maps
                         //内部乌龟
                         if (i % 2 == 1 && i > 0 && j > 0 && j < colCount - 1)
                         {
-                            Unit unit = new Unit(8, gameData.m_cells[i * colCount + j], 12, 3, "乌龟");
+                            Unit unit = new Unit(8, gameData.m_cells[i * colCount + j], 12, ObjectType.UT_DESTORIED, "乌龟");
                             gameData.AddBarrier(unit);
                         }
                     }
@@ -87,7 +87,7 @@ namespace Ixdaren.War.Maps
                     Unit unit = new Unit(i,    //self team number
                                          gameData.m_cells[96 - i],
                                          gameData.m_room.m_homeTeam[i].m_unitNumber,
-                                         0, //frameIndex
+                                         ObjectType.UT_UNIT,
                                          gameData.m_room.m_homeTeam[i].m_playerName);
                     // A player is both listed and registered through AddBarrier, like the
                     // obstacles.
@@ -105,7 +105,7 @@ namespace Ixdaren.War.Maps
                     Unit unit = new Unit(4 + i,    //self team number
                                          gameData.m_cells[98 + i],
                                          gameData.m_room.m_enemyTeam[i].m_unitNumber,
-                                         0, //frameIndex
+                                         ObjectType.UT_UNIT,
                                          gameData.m_room.m_enemyTeam[i].m_playerName);
                     gameData.m_playerUnitList.Add(unit);
                     gameData.AddBarrier(unit);
@@ -146,7 +146,7 @@ namespace Ixdaren.War.Maps
                     // The outer ring of cells is all trees.
                     if (i == 0 || i == rowCount - 1 || j == 0 || j == colCount - 1)
                     {
-                        Unit unit = new Unit(8, gameData.m_cells[i * colCount + j], 11, 1, "树");
+                        Unit unit = new Unit(8, gameData.m_cells[i * colCount + j], 11, ObjectType.UT_BARRIER, "树");
                         gameData.AddBarrier(unit);
                     }
                     else
@@ -154,7 +154,7 @@ namespace Ixdaren.War.Maps
                         //内部乌龟
                         if ((i + j) % 2 == 1 && i != 6 && i != 7)
                         {
-                            Unit unit = new Unit(8, gameData.m_cells[i * colCount + j], 12, 3, "乌龟");
+                            Unit unit = new Unit(8, gameData.m_cells[i * colCount + j], 12, ObjectType.UT_DESTORIED, "乌龟");
                             gameData.AddBarrier(unit);
                         }
                     }
@@ -165,13 +165,13 @@ namespace Ixdaren.War.Maps
             Unit ju;
             // Cells 64, 66 and 68 are row 4, columns 4, 6 and 8. Cells 140, 142 and 144 are row 9,
             // columns 5, 7 and 9. All have an even row + column, so no turtle occupies them.
-            ju = new Unit(8, gameData.m_cells[64], 8, 1, "树"); gameData.AddBarrier(ju);
-            ju = new Unit(8, gameData.m_cells[66], 8, 1, "树"); gameData.AddBarrier(ju);
-            ju = new Unit(8, gameData.m_cells[68], 8, 1, "树"); gameData.AddBarrier(ju);
+            ju = new Unit(8, gameData.m_cells[64], 8, ObjectType.UT_BARRIER, "树"); gameData.AddBarrier(ju);
+            ju = new Unit(8, gameData.m_cells[66], 8, ObjectType.UT_BARRIER, "树"); gameData.AddBarrier(ju);
+            ju = new Unit(8, gameData.m_cells[68], 8, ObjectType.UT_BARRIER, "树"); gameData.AddBarrier(ju);
 
-            ju = new Unit(8, gameData.m_cells[140], 8, 1, "树"); gameData.AddBarrier(ju);
-            ju = new Unit(8, gameData.m_cells[142], 8, 1, "树"); gameData.AddBarrier(ju);
-            ju = new Unit(8, gameData.m_cells[144], 8, 1, "树"); gameData.AddBarrier(ju);
+            ju = new Unit(8, gameData.m_cells[140], 8, ObjectType.UT_BARRIER, "树"); gameData.AddBarrier(ju);
+            ju = new Unit(8, gameData.m_cells[142], 8, ObjectType.UT_BARRIER, "树"); gameData.AddBarrier(ju);
+            ju = new Unit(8, gameData.m_cells[144], 8, ObjectType.UT_BARRIER, "树"); gameData.AddBarrier(ju);
 
             //设置己方玩家
             for (int i = 0; i < gameData.m_room.m_homeTeam.Length; i++)
@@ -181,7 +181,7 @@ namespace Ixdaren.War.Maps
                     Unit unit = new Unit(i,    //self team number
                                          gameData.m_cells[96 - i],
                                          gameData.m_room.m_homeTeam[i].m_unitNumber,
-                                         0, //frameIndex
+                                         ObjectType.UT_UNIT,
                                          gameData.m_room.m_homeTeam[i].m_playerName);
                     gameData.m_playerUnitList.Add(unit);
                     gameData.AddBarrier(unit);
@@ -195,7 +195,7 @@ namespace Ixdaren.War.Maps
                     Unit unit = new Unit(4 + i,    //self team number
                                          gameData.m_cells[98 + i],
                                          gameData.m_room.m_enemyTeam[i].m_unitNumber,
-                                         0, //frameIndex
+                                         ObjectType.UT_UNIT,
                                          gameData.m_room.m_enemyTeam[i].m_playerName);
                     gameData.m_playerUnitList.Add(unit);
                     gameData.AddBarrier(unit);

@@ -7,7 +7,7 @@ namespace Ixdaren.War.Net
        public const int RoomDataLength = 640;
 
        /// <summary>
-       /// 68 bytes: a 4-byte field followed by two 32-byte fields.
+       /// 68 bytes: name (32), ip (31), unit number (1), then wins and losses (2 each).
        /// </summary>
        public const int PlayerDataLength = 4 + 32 + 32;
     }

@@ -160,7 +160,7 @@ namespace Ixdaren.War.Net
 
         public static byte[] GetPlayerData(PlayerData player)
         {
-            byte[] playerData = new byte[68];
+            byte[] playerData = new byte[ConstValue.PlayerDataLength];
             if (player != null)
             {
                 //playerName (32)

@@ -88,7 +88,7 @@ namespace Ixdaren.War.Net
                 {
                     PlayerData player = DataParser.GetPlayer(data, MessageFlag.DataLength);
 
-                    string gameText = DataParser.GetString(data, MessageFlag.DataLength + 68, dataLength - 1);
+                    string gameText = DataParser.GetString(data, MessageFlag.DataLength + ConstValue.PlayerDataLength, dataLength - 1);
 
                     m_udpClient.OnReceiveGameText(player, gameText);
 
@@ -117,8 +117,7 @@ namespace Ixdaren.War.Net
                 else if (cmd == NetCmd.NC_EXITGAME)
                 {
                     Room room = DataParser.GetRoom(data, MessageFlag.DataLength);
-                    PlayerData player = DataParser.GetPlayer(data, MessageFlag.DataLength + 
-                                                                        640);
+                    PlayerData player = DataParser.GetPlayer(data, MessageFlag.DataLength + ConstValue.RoomDataLength);
 
                     m_udpClient.OnPlayerExitGame(room,player);
                 }
@@ -166,8 +165,7 @@ namespace Ixdaren.War.Net
                         if (NotMySelf(messageFlag.m_ip))
                         {
                             Room room = DataParser.GetRoom(data, MessageFlag.DataLength);
-                            PlayerData player = DataParser.GetPlayer(data, MessageFlag.DataLength +
-                                                                                640);
+                            PlayerData player = DataParser.GetPlayer(data, MessageFlag.DataLength + ConstValue.RoomDataLength);
                             m_udpClient.OnPlayerJoined(room,player);
                         }
                     }
@@ -187,8 +185,7 @@ namespace Ixdaren.War.Net
                         if (NotMySelf(messageFlag.m_ip))
                         {
                             Room room = DataParser.GetRoom(data, MessageFlag.DataLength);
-                            PlayerData player = DataParser.GetPlayer(data, MessageFlag.DataLength +
-                                                                                640);
+                            PlayerData player = DataParser.GetPlayer(data, MessageFlag.DataLength + ConstValue.RoomDataLength);
                           m_udpClient.OnPlayerLeaved(room,player);
                         }
                     }
@@ -211,8 +208,7 @@ namespace Ixdaren.War.Net
                     else if (cmd == NetCmd.NC_CHANGEFORCED)
                     {
                             Room room = DataParser.GetRoom(data, MessageFlag.DataLength);
-                            PlayerData player = DataParser.GetPlayer(data, MessageFlag.DataLength +
-                                                                                640);
+                            PlayerData player = DataParser.GetPlayer(data, MessageFlag.DataLength + ConstValue.RoomDataLength);
                            m_udpClient.OnPlayerChangeForced(room, player);
                     }
                 #endregion
@@ -231,8 +227,7 @@ namespace Ixdaren.War.Net
                     else if (cmd == NetCmd.NC_CHANGEUNITED)
                     {
                             Room room = DataParser.GetRoom(data, MessageFlag.DataLength);
-                            PlayerData player = DataParser.GetPlayer(data, MessageFlag.DataLength +
-                                                                                640);
+                            PlayerData player = DataParser.GetPlayer(data, MessageFlag.DataLength + ConstValue.RoomDataLength);
                            m_udpClient.OnPlayerChangeUnited(room, player);
                     }
                 #endregion

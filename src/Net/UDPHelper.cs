@@ -155,7 +155,7 @@ namespace Ixdaren.War.Net
             m_room = room;
             m_room.m_homeTeam[0] = m_me;
             byte[] dataBody = DataParser.GetRoomData(room);
-            MessageFlag mf = new MessageFlag(1, m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_GAMECREATE, m_updIp);
             byte[] data = DataParser.ComponseData(mf, dataBody);
             OnGameCreated(m_room);
             m_messageSender.SendData(data, m_updBroadcastEndPoint);
@@ -170,7 +170,7 @@ namespace Ixdaren.War.Net
             if (IsHost(m_room))//如果房主退出，就销毁房间
             {
                 byte[] dataBody = DataParser.GetRoomData(m_room);
-                MessageFlag mf = new MessageFlag(2, m_updIp);
+                MessageFlag mf = new MessageFlag(NetCmd.NC_GAMEDESTORY, m_updIp);
                 byte[] data = DataParser.ComponseData(mf, dataBody);
                 OnGameDestoried(m_room);
                 m_messageSender.SendData(data, m_updBroadcastEndPoint);
@@ -178,7 +178,7 @@ namespace Ixdaren.War.Net
             else
             {
                 byte[] angentData = DataParser.GetPlayerData(m_me);
-                MessageFlag mf2 = new MessageFlag(5, m_updIp);
+                MessageFlag mf2 = new MessageFlag(NetCmd.NC_PLAYERLEAVING, m_updIp);
                 byte[] data2 = DataParser.ComponseData(mf2, angentData);
                 IPEndPoint hostEndPoint = new IPEndPoint(IPAddress.Parse(m_room.m_hostIp), m_udpPort);
                 m_messageSender.SendData(data2, hostEndPoint);
@@ -191,7 +191,7 @@ namespace Ixdaren.War.Net
         public void JoinGame(Room room)
         {
             byte[] abc = DataParser.GetPlayerData(m_me);
-            MessageFlag mf = new MessageFlag(3, m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_PLAYERJOINING, m_updIp);
             byte[] data = DataParser.ComponseData(mf, abc);
             IPEndPoint hostEndPoint = new IPEndPoint(IPAddress.Parse(room.m_hostIp), m_udpPort);
             m_messageSender.SendData(data, hostEndPoint);//发送加入到对方
@@ -210,8 +210,8 @@ namespace Ixdaren.War.Net
             byte[] textData = DataParser.GetStringData(text);
             byte[] data = new byte[playerData.Length + textData.Length];
             Array.Copy(playerData, 0, data, 0, playerData.Length);
-            Array.Copy(textData, 0, data, 68, textData.Length);
-            MessageFlag mf = new MessageFlag(11, m_updIp);
+            Array.Copy(textData, 0, data, ConstValue.PlayerDataLength, textData.Length);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_GAMETEXT, m_updIp);
             byte[] sendData = DataParser.ComponseData(mf, data);
             m_messageSender.SendData(sendData,m_room);
         }
@@ -222,7 +222,7 @@ namespace Ixdaren.War.Net
         public void StartGame()
         {
             byte[] data = DataParser.GetRoomData(m_room);
-            MessageFlag mf = new MessageFlag(7, m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_GAMESTART, m_updIp);
             byte[] datat = DataParser.ComponseData(mf, data);
             m_isGaming = true;
             OnGameStart(m_room);
@@ -245,7 +245,7 @@ namespace Ixdaren.War.Net
             dataBodyAll[0] = forceByte;
             Array.Copy(dataBodyOne, 0, dataBodyAll, 1, dataBodyOne.Length);
 
-            MessageFlag mf = new MessageFlag(9, m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_CHANGEFORCEING, m_updIp);
             byte[] data = DataParser.ComponseData(mf, dataBodyAll);
 
             IPEndPoint hostEndPoint = new IPEndPoint(IPAddress.Parse(m_room.m_hostIp), m_udpPort);//发送给房主
@@ -265,7 +265,7 @@ namespace Ixdaren.War.Net
             dataBodyAll[0] = forceByte;
             Array.Copy(dataBodyOne, 0, dataBodyAll, 1, dataBodyOne.Length);
 
-            MessageFlag mf = new MessageFlag(12, m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_CHANGEUNITING, m_updIp);
             byte[] data = DataParser.ComponseData(mf, dataBodyAll);
 
             IPEndPoint hostEndPoint = new IPEndPoint(IPAddress.Parse(m_room.m_hostIp), m_udpPort);//发送给房主
@@ -279,10 +279,10 @@ namespace Ixdaren.War.Net
         {
             byte[] dataOne = DataParser.GetRoomData(m_room);
             byte[] dataTwo = DataParser.GetPlayerData(m_me);
-            byte[] dataData = new byte[708];
-            Array.Copy(dataOne, 0, dataData, 0, 640);
-            Array.Copy(dataTwo, 0, dataData, 640, 68);
-            MessageFlag mf = new MessageFlag(51, m_updIp);
+            byte[] dataData = new byte[ConstValue.RoomDataLength + ConstValue.PlayerDataLength];
+            Array.Copy(dataOne, 0, dataData, 0, ConstValue.RoomDataLength);
+            Array.Copy(dataTwo, 0, dataData, ConstValue.RoomDataLength, ConstValue.PlayerDataLength);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_EXITGAME, m_updIp);
             byte[] dataPackage = DataParser.ComponseData(mf, dataData);
             m_messageSender.SendData(dataPackage, m_room,m_me);
             OnPlayerExitGame(m_room, m_me);
@@ -304,7 +304,7 @@ namespace Ixdaren.War.Net
         public void SendEmptyDataToMySelf()
         {
             byte[] tmp = { 1 };
-            MessageFlag mf = new MessageFlag(0, m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_NONE, m_updIp);
             byte[] data = DataParser.ComponseData(mf, tmp);
             m_messageSender.SendData(data, m_udpEndPoint);
 
@@ -317,7 +317,7 @@ namespace Ixdaren.War.Net
         {
             int realLength;
             byte[] dataBodySend = DataParser.GetGameDataData2(gameData, out  realLength);
-            MessageFlag mf = new MessageFlag(52, m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_GAMEDATA, m_updIp);
             byte[] data = DataParser.ComponseData(mf, dataBodySend,realLength);
             m_messageSender.SendData(data, m_room);
         }
@@ -330,8 +330,8 @@ namespace Ixdaren.War.Net
             byte[] player = DataParser.GetPlayerData(m_me);
             byte[] tmp = new byte[69];
             tmp[0] = Convert.ToByte(action.m_actionType);
-            Array.Copy(player, 0, tmp, 1, 68);
-            MessageFlag mf = new MessageFlag(53, m_updIp);
+            Array.Copy(player, 0, tmp, 1, ConstValue.PlayerDataLength);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_PLAYERACTION, m_updIp);
             byte[] dataPackage = DataParser.ComponseData(mf, tmp);
             IPEndPoint hostEndPoint = new IPEndPoint(IPAddress.Parse(m_room.m_hostIp), m_udpPort);
             m_messageSender.SendData(dataPackage, hostEndPoint);
@@ -342,7 +342,7 @@ namespace Ixdaren.War.Net
         public void SearchGame()
         {
             byte[] tmp = { 1 };
-            MessageFlag mf = new MessageFlag(8, m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_SEARCHGAME, m_updIp);
             byte[] data = DataParser.ComponseData(mf,tmp);
             m_messageSender.SendData(data, m_updBroadcastEndPoint);
         }
@@ -352,7 +352,7 @@ namespace Ixdaren.War.Net
         public void GameFailure(PlayerData player)
         {
             byte[] data = DataParser.GetPlayerData(player);
-            MessageFlag mf = new MessageFlag(54,m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_FAILURE, m_updIp);
             byte[] dataPackage = DataParser.ComponseData(mf, data);
             IPEndPoint iep = new IPEndPoint(IPAddress.Parse(player.m_playerIp), m_udpPort);
             m_messageSender.SendData(dataPackage, iep);
@@ -364,7 +364,7 @@ namespace Ixdaren.War.Net
         public void GameVictory(PlayerData player)
         {
             byte[] data = DataParser.GetPlayerData(player);
-            MessageFlag mf = new MessageFlag(55, m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_VICTORY, m_updIp);
             byte[] dataPackage = DataParser.ComponseData(mf, data);
             IPEndPoint iep = new IPEndPoint(IPAddress.Parse(player.m_playerIp), m_udpPort);
             m_messageSender.SendData(dataPackage, iep);
@@ -419,10 +419,10 @@ namespace Ixdaren.War.Net
             m_room.RemovePlayer(leaver);
             byte[] dataOne = DataParser.GetRoomData(m_room);
             byte[] dataTwo = DataParser.GetPlayerData(leaver);
-            byte[] dataData = new byte[708];
-            Array.Copy(dataOne, 0, dataData, 0, 640);
-            Array.Copy(dataTwo, 0, dataData, 640, 68);
-            MessageFlag mf = new MessageFlag(6, m_updIp);
+            byte[] dataData = new byte[ConstValue.RoomDataLength + ConstValue.PlayerDataLength];
+            Array.Copy(dataOne, 0, dataData, 0, ConstValue.RoomDataLength);
+            Array.Copy(dataTwo, 0, dataData, ConstValue.RoomDataLength, ConstValue.PlayerDataLength);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_PLAYERLEAVED, m_updIp);
             byte[] dataPackage = DataParser.ComponseData(mf, dataData);
             m_messageSender.SendData(dataPackage, m_updBroadcastEndPoint);
             OnPlayerLeaved(m_room, leaver);
@@ -437,10 +437,10 @@ namespace Ixdaren.War.Net
             {
                 byte[] dataOne = DataParser.GetRoomData(m_room);
                 byte[] dataTwo = DataParser.GetPlayerData(joiner);
-                byte[] dataData = new byte[708];
-                Array.Copy(dataOne, 0, dataData, 0, 640);
-                Array.Copy(dataTwo, 0, dataData, 640, 68);
-                MessageFlag mf = new MessageFlag(4, m_updIp);
+                byte[] dataData = new byte[ConstValue.RoomDataLength + ConstValue.PlayerDataLength];
+                Array.Copy(dataOne, 0, dataData, 0, ConstValue.RoomDataLength);
+                Array.Copy(dataTwo, 0, dataData, ConstValue.RoomDataLength, ConstValue.PlayerDataLength);
+                MessageFlag mf = new MessageFlag(NetCmd.NC_PLAYERJOINED, m_updIp);
                 byte[] dataPackage = DataParser.ComponseData(mf, dataData);
                 m_messageSender.SendData(dataPackage, m_updBroadcastEndPoint);
                 OnPlayerJoined(m_room, joiner);
@@ -506,10 +506,10 @@ namespace Ixdaren.War.Net
             {
                 byte[] dataOne = DataParser.GetRoomData(m_room);
                 byte[] dataTwo = DataParser.GetPlayerData(player);
-                byte[] dataData = new byte[708];
-                Array.Copy(dataOne, 0, dataData, 0, 640);
-                Array.Copy(dataTwo, 0, dataData, 640, 68);
-                MessageFlag mf = new MessageFlag(10, m_updIp);
+                byte[] dataData = new byte[ConstValue.RoomDataLength + ConstValue.PlayerDataLength];
+                Array.Copy(dataOne, 0, dataData, 0, ConstValue.RoomDataLength);
+                Array.Copy(dataTwo, 0, dataData, ConstValue.RoomDataLength, ConstValue.PlayerDataLength);
+                MessageFlag mf = new MessageFlag(NetCmd.NC_CHANGEFORCED, m_updIp);
                 byte[] dataPackage = DataParser.ComponseData(mf, dataData);
                 m_messageSender.SendData(dataPackage, m_room);
             }
@@ -565,10 +565,10 @@ namespace Ixdaren.War.Net
      
             byte[] dataOne = DataParser.GetRoomData(m_room);
             byte[] dataTwo = DataParser.GetPlayerData(p);
-            byte[] dataData = new byte[708];
-            Array.Copy(dataOne, 0, dataData, 0, 640);
-            Array.Copy(dataTwo, 0, dataData, 640, 68);
-            MessageFlag mf = new MessageFlag(13, m_updIp);
+            byte[] dataData = new byte[ConstValue.RoomDataLength + ConstValue.PlayerDataLength];
+            Array.Copy(dataOne, 0, dataData, 0, ConstValue.RoomDataLength);
+            Array.Copy(dataTwo, 0, dataData, ConstValue.RoomDataLength, ConstValue.PlayerDataLength);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_CHANGEUNITED, m_updIp);
             byte[] dataPackage = DataParser.ComponseData(mf, dataData);
             m_messageSender.SendData(dataPackage, m_room);
         }
@@ -682,7 +682,7 @@ namespace Ixdaren.War.Net
             if (m_room != null && m_room.m_hostIp == m_me.m_playerIp && !m_isGaming)
             {
                 byte[] dataBody = DataParser.GetRoomData(m_room);
-                MessageFlag mf = new MessageFlag(1, m_updIp);
+                MessageFlag mf = new MessageFlag(NetCmd.NC_GAMECREATE, m_updIp);
                 byte[] data = DataParser.ComponseData(mf, dataBody);
                 IPEndPoint iep = new IPEndPoint(IPAddress.Parse(targetIp), m_udpPort);
                 m_messageSender.SendData(data, iep);

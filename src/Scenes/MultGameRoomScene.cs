@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Windows.Forms;
 using Microsoft.DirectX.DirectDraw;
 using Ixdaren.War.UI;
 using Ixdaren.War.Net;
@@ -173,7 +174,7 @@ namespace Ixdaren.War.Scenes
                         // m_unitNumber indexes m_unitStructures directly. A value outside that
                         // array throws inside Render.
                         MetaData.UnitStructure unit = m_game.m_res.m_unitStructures[player.m_unitNumber];
-                        Surface surface = unit.GetSurface(1, 1, 0);
+                        Surface surface = unit.GetSurface(ActionType.Move, ActionType.MOVEDOWN, 0);
                         
                         // Centres the sprite on (X, Y), then lifts it 30 pixels. For example, a
                         // 40x60 sprite in slot 0 is drawn at (25, 70).
@@ -215,7 +216,7 @@ namespace Ixdaren.War.Scenes
                         int X = 750;
                         int Y = 130 + i * 95;
                         MetaData.UnitStructure unit = m_game.m_res.m_unitStructures[player.m_unitNumber];
-                        Surface surface = unit.GetSurface(1, 1, 0);
+                        Surface surface = unit.GetSurface(ActionType.Move, ActionType.MOVEDOWN, 0);
                         m_game.Ddraw.DrawImageColorKey(surface, new Point(X - surface.SurfaceDescription.Width / 2, Y - surface.SurfaceDescription.Height / 2 - 30), new Rectangle(0, 0, surface.SurfaceDescription.Width, surface.SurfaceDescription.Height));
 
                         m_game.Ddraw.DrawText("初始炸弹:" + unit.m_originalBombCount.ToString(),
@@ -246,7 +247,7 @@ namespace Ixdaren.War.Scenes
         {
             // pt.X carries the key code on KeyDown. 13 is the Enter key, which sends the chat
             // line.
-            if (msg == OperatingMessage.KeyDown && pt.X == 13)
+            if (msg == OperatingMessage.KeyDown && pt.X == (int)Keys.Enter)
             {
                 string strText = m_editInput.Text.Trim();
                 // Trim never returns null, so only the length test matters. Whitespace-only input

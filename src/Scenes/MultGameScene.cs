@@ -133,25 +133,25 @@ namespace Ixdaren.War.Scenes
                     // bomb 5.
                     if (pt.X == Program.s_userData.m_upKey)
                     {
-                        InKey(__myDir, 3);
+                        InKey(__myDir, ActionType.MOVEUP);
                     }
                     else if (pt.X == Program.s_userData.m_downKey)
                     {
-                        InKey(__myDir, 1);
+                        InKey(__myDir, ActionType.MOVEDOWN);
                     }
                     else if (pt.X == Program.s_userData.m_leftKey)
                     {
-                        InKey(__myDir, 2);
+                        InKey(__myDir, ActionType.MOVELEFT);
                     }
                     else if (pt.X == Program.s_userData.m_rightKey)
                     {
-                        InKey(__myDir, 4);
+                        InKey(__myDir, ActionType.MOVERIGHT);
                     }
                     else if (pt.X == Program.s_userData.m_bombKey)
                     {
                         // A bomb is a single action. It returns early so the direction state is
                         // not sent again.
-                        ActionData do_data = new ActionData(5);
+                        ActionData do_data = new ActionData(ActionType.ATTCK);
                         m_game.UdpHelper.SendAction(do_data);
 
                         return;
@@ -167,19 +167,19 @@ namespace Ixdaren.War.Scenes
                 {
                     if (pt.X == Program.s_userData.m_upKey)
                     {
-                        OutKey(__myDir, 3);
+                        OutKey(__myDir, ActionType.MOVEUP);
                     }
                     else if (pt.X == Program.s_userData.m_downKey)
                     {
-                        OutKey(__myDir, 1);
+                        OutKey(__myDir, ActionType.MOVEDOWN);
                     }
                     else if (pt.X == Program.s_userData.m_leftKey)
                     {
-                        OutKey(__myDir, 2);
+                        OutKey(__myDir, ActionType.MOVELEFT);
                     }
                     else if (pt.X == Program.s_userData.m_rightKey)
                     {
-                        OutKey(__myDir, 4);
+                        OutKey(__myDir, ActionType.MOVERIGHT);
                     }
                     ActionData data = new ActionData(FindLastKey(__myDir));
                     m_game.UdpHelper.SendAction(data);
@@ -362,7 +362,7 @@ namespace Ixdaren.War.Scenes
 
                 Unit unit = m_gameData.m_unitList[i];
 
-                if(unit.m_unitType==0)
+                if(unit.m_unitType==ObjectType.UT_UNIT)
                 {
                     PlayerData player=null;
                     if (unit.m_playerIndex < 4)

@@ -36,13 +36,13 @@ namespace Ixdaren.War.Shit
             #region Step 2 : Move or stand
             // Direction codes used here are 1 down, 2 left, 3 up and 4 right; 0 means standing
             // still.
-            if (unit.m_moveDirect != 0)
+            if (unit.m_moveDirect != ActionType.NOTMOVE)
             {
                 // A step happens only once the counter exceeds the delay, so a delay of 3 moves
                 // the unit on every fourth tick.
                 if (unit.m_frameCounter > unit.m_frameForAction)
                 {
-                    unit.m_actionType = 1;
+                    unit.m_actionType = ActionType.Move;
                     unit.m_currentDirect = unit.m_moveDirect;
                     unit.m_actionIndex++;
                     // Wraps the walk animation so the frame index stays below m_moveResetFrame.
@@ -51,19 +51,19 @@ namespace Ixdaren.War.Shit
                         unit.m_actionIndex = 0;
                     }
 
-                    if (unit.m_moveDirect == 3)
+                    if (unit.m_moveDirect == ActionType.MOVEUP)
                     {
                         UpdateUp3(unit, gameData);
                     }
-                    else if (unit.m_moveDirect == 1)
+                    else if (unit.m_moveDirect == ActionType.MOVEDOWN)
                     {
                         UpdateDown3(unit, gameData);
                     }
-                    else if (unit.m_moveDirect == 2)
+                    else if (unit.m_moveDirect == ActionType.MOVELEFT)
                     {
                         UpdateLeft3(unit, gameData);
                     }
-                    else if (unit.m_moveDirect == 4)
+                    else if (unit.m_moveDirect == ActionType.MOVERIGHT)
                     {
                         UpdateRight3(unit, gameData);
                     }
@@ -76,7 +76,7 @@ namespace Ixdaren.War.Shit
             }
             else if (unit.m_frameCounter > unit.m_structure.m_standFrameCount)
             {
-                unit.m_actionType = 0;
+                unit.m_actionType = ActionType.Stand;
                 unit.m_actionIndex++;
                 if (unit.m_actionIndex >= unit.m_structure.m_standResetFrame)
                 {

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Windows.Forms;
 using Microsoft.DirectX;
 using Microsoft.DirectX.DirectDraw;
 
@@ -57,13 +58,13 @@ namespace Ixdaren.War.UI
                 }
                 #region shift
                 // pt carries the key code in X: 16 is Shift, 8 Backspace and 13 Enter.
-                if (pt.X == 16)
+                if (pt.X == (int)Keys.ShiftKey)
                 {
                     return;
                 }
                 #endregion
                 #region backspace
-                if (pt.X == 8)
+                if (pt.X == (int)Keys.Back)
                 {
                     if (m_text.Length > 0)
                     {
@@ -73,7 +74,7 @@ namespace Ixdaren.War.UI
                 }
                 #endregion
                 #region Enter
-                if (pt.X == 13)
+                if (pt.X == (int)Keys.Enter)
                 {
                     return;
                 }
@@ -91,7 +92,7 @@ namespace Ixdaren.War.UI
                     string str;
                     // Codes 65 to 90 are the uppercase letter keys and are stored in lower case;
                     // other codes are cast to a char as they are.
-                    if (pt.X >= 65 && pt.X <= 90)
+                    if (pt.X >= (int)Keys.A && pt.X <= (int)Keys.Z)
                     {
                         ch = (char)pt.X;
                         str = new string(ch, 1);
