@@ -11,7 +11,7 @@ namespace Ixdaren.War
 		const int WM_MOUSEMOVE = 0x0200;
 		const int WM_LBUTTONDOWN = 0x0201;
 		const int WM_LBUTTONUP = 0x0202;
-		const int WM_LBUTTONDBCLICK = 0x0203;
+		const int WM_LBUTTONDBLCLK = 0x0203;
 		const int WM_RBUTTONDOWN = 0x0204;
 		const int WM_KEYDOWN = 0x0100;
 		const int WM_KEYUP = 0x0101;
@@ -46,7 +46,7 @@ namespace Ixdaren.War
 				OnOperatingMessage(OperatingMessage.LButtonUp,pt,DateTime.Now.Ticks/TimeSpan.TicksPerMillisecond);
 				return;
 			}	
-			if(m.Msg == WM_LBUTTONDBCLICK)	//鼠标左键双击
+			if(m.Msg == WM_LBUTTONDBLCLK)	//鼠标左键双击
 			{
 				OnOperatingMessage(OperatingMessage.LButtonDBClick,pt,DateTime.Now.Ticks/TimeSpan.TicksPerMillisecond);
 				return;

@@ -10,17 +10,17 @@ namespace Ixdaren.War
 		{
 			UserData ud = null;
 			// The settings file lives in the user's application data folder.
-			string s = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
-			s = System.IO.Path.Combine(s, "Ixdaren.War.dat2");
+			string fileName = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
+			fileName = System.IO.Path.Combine(fileName, "Ixdaren.War.dat2");
 
-			if (File.Exists(s))
+			if (File.Exists(fileName))
 			{
 				try
 				{
 					// Created before reading, so a file that fails part-way still returns a partly
 					// filled object rather than null.
 					ud = new UserData();
-					using (FileStream fs = new FileStream(s, FileMode.Open))
+					using (FileStream fs = new FileStream(fileName, FileMode.Open))
 					{
 						StreamReader sr=new StreamReader(fs);
 						ud.m_userName = sr.ReadLine();
@@ -46,13 +46,13 @@ namespace Ixdaren.War
 
 		public static void SaveUserData(UserData userData)
 		{
-			string s = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
-			s = System.IO.Path.Combine(s, "Ixdaren.War.dat2");
+			string fileName = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
+			fileName = System.IO.Path.Combine(fileName, "Ixdaren.War.dat2");
 			try
 			{
 				// OpenOrCreate does not truncate, so a shorter write leaves old bytes after the
 				// new lines.
-				using (FileStream fs = new FileStream(s, FileMode.OpenOrCreate))
+				using (FileStream fs = new FileStream(fileName, FileMode.OpenOrCreate))
 				{
 					StreamWriter sw=new StreamWriter(fs);
 					sw.WriteLine(userData.m_userName);

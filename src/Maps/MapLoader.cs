@@ -162,16 +162,16 @@ namespace Ixdaren.War.Maps
             }
 
             //设置本家树
-            Unit ju;
+            Unit tree;
             // Cells 64, 66 and 68 are row 4, columns 4, 6 and 8. Cells 140, 142 and 144 are row 9,
             // columns 5, 7 and 9. All have an even row + column, so no turtle occupies them.
-            ju = new Unit(8, gameData.m_cells[64], 8, ObjectType.UT_BARRIER, "树"); gameData.AddBarrier(ju);
-            ju = new Unit(8, gameData.m_cells[66], 8, ObjectType.UT_BARRIER, "树"); gameData.AddBarrier(ju);
-            ju = new Unit(8, gameData.m_cells[68], 8, ObjectType.UT_BARRIER, "树"); gameData.AddBarrier(ju);
+            tree = new Unit(8, gameData.m_cells[64], 8, ObjectType.UT_BARRIER, "树"); gameData.AddBarrier(tree);
+            tree = new Unit(8, gameData.m_cells[66], 8, ObjectType.UT_BARRIER, "树"); gameData.AddBarrier(tree);
+            tree = new Unit(8, gameData.m_cells[68], 8, ObjectType.UT_BARRIER, "树"); gameData.AddBarrier(tree);
 
-            ju = new Unit(8, gameData.m_cells[140], 8, ObjectType.UT_BARRIER, "树"); gameData.AddBarrier(ju);
-            ju = new Unit(8, gameData.m_cells[142], 8, ObjectType.UT_BARRIER, "树"); gameData.AddBarrier(ju);
-            ju = new Unit(8, gameData.m_cells[144], 8, ObjectType.UT_BARRIER, "树"); gameData.AddBarrier(ju);
+            tree = new Unit(8, gameData.m_cells[140], 8, ObjectType.UT_BARRIER, "树"); gameData.AddBarrier(tree);
+            tree = new Unit(8, gameData.m_cells[142], 8, ObjectType.UT_BARRIER, "树"); gameData.AddBarrier(tree);
+            tree = new Unit(8, gameData.m_cells[144], 8, ObjectType.UT_BARRIER, "树"); gameData.AddBarrier(tree);
 
             //设置己方玩家
             for (int i = 0; i < gameData.m_room.m_homeTeam.Length; i++)

@@ -57,20 +57,20 @@ namespace Ixdaren.War.Net
 
         public void OnReceiveAction(PlayerData player, ActionData action)
         {
-            Unit player1 = null;
-            int plyIndex = -1;
+            Unit playerUnit = null;
+            int playerIndex = -1;
             for (int i = 0; i < m_room.m_homeTeam.Length; i++)
             {
                 if (m_room.m_homeTeam[i] != null)
                 {
                     if (m_room.m_homeTeam[i].m_playerIp == player.m_playerIp)
                     {
-                        plyIndex = i;
+                        playerIndex = i;
                         break;
                     }
                 }
             }
-            if (plyIndex == -1)
+            if (playerIndex == -1)
             {
                 for (int i = 0; i < m_room.m_enemyTeam.Length; i++)
                 {
@@ -78,7 +78,7 @@ namespace Ixdaren.War.Net
                     {
                         if (m_room.m_enemyTeam[i].m_playerIp == player.m_playerIp)
                         {
-                            plyIndex = 4 + i;
+                            playerIndex = 4 + i;
                             break;
                         }
                     }
@@ -87,39 +87,39 @@ namespace Ixdaren.War.Net
 
             for (int i = 0; i < m_playerUnitList.Count; i++)
             {
-                if (m_playerUnitList[i].m_playerIndex == plyIndex)
+                if (m_playerUnitList[i].m_playerIndex == playerIndex)
                 {
-                    player1 = m_playerUnitList[i];
+                    playerUnit = m_playerUnitList[i];
                     break;
                 }
             }
 
-            if (player1 == null)
+            if (playerUnit == null)
                 return;
 
             if (action.m_actionType == ActionType.MOVELEFT)
             {
-                player1.SetMoveDirect(ActionType.MOVELEFT);
+                playerUnit.SetMoveDirect(ActionType.MOVELEFT);
             }
             else if (action.m_actionType == ActionType.MOVEUP)
             {
-                player1.SetMoveDirect(ActionType.MOVEUP);
+                playerUnit.SetMoveDirect(ActionType.MOVEUP);
             }
             else if (action.m_actionType == ActionType.MOVERIGHT)
             {
-                player1.SetMoveDirect(ActionType.MOVERIGHT);
+                playerUnit.SetMoveDirect(ActionType.MOVERIGHT);
             }
             else if (action.m_actionType == ActionType.MOVEDOWN)
             {
-                player1.SetMoveDirect(ActionType.MOVEDOWN);
+                playerUnit.SetMoveDirect(ActionType.MOVEDOWN);
             }
             else if (action.m_actionType == ActionType.NOTMOVE)
             {
-                player1.SetMoveDirect(ActionType.NOTMOVE);
+                playerUnit.SetMoveDirect(ActionType.NOTMOVE);
             }
             else if (action.m_actionType == ActionType.ATTCK)
             {
-                player1.m_isSetBomb = true;
+                playerUnit.m_isSetBomb = true;
             }
         }
 
@@ -282,12 +282,12 @@ namespace Ixdaren.War.Net
             }
             else
             {
-                Unit unit1 = new Unit(centerPos, unitNumber);
-                unit1.m_actionIndex = actionIndex;
-                unit1.m_currentDirect = currentDirect;
-                unit1.m_actionType = actionType;
-                m_barrierArray[index] = unit1;
-                m_unitList.Add(unit1);
+                Unit newUnit = new Unit(centerPos, unitNumber);
+                newUnit.m_actionIndex = actionIndex;
+                newUnit.m_currentDirect = currentDirect;
+                newUnit.m_actionType = actionType;
+                m_barrierArray[index] = newUnit;
+                m_unitList.Add(newUnit);
             }
         }
 

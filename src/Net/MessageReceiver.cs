@@ -194,13 +194,13 @@ namespace Ixdaren.War.Net
                 #region 플레이어가 forcing 변경을 요청함(현재는 로컬에서 관리됨) 나도 돌려준다.
                     else if (cmd == NetCmd.NC_CHANGEFORCEING)
                     {
-                        int left=8;
-                        int right=8;
+                        int targetForce;
+                        int currentForce;
 
-                        DataParser.GetTwoInt(data[MessageFlag.DataLength],out left,out right);
+                        DataParser.GetTwoInt(data[MessageFlag.DataLength],out targetForce,out currentForce);
 
                         PlayerData player = DataParser.GetPlayer(data, MessageFlag.DataLength+1);
-                        m_udpClient.OnPlayerChangeForceing(left, right, player);
+                        m_udpClient.OnPlayerChangeForceing(targetForce, currentForce, player);
                     }
                 #endregion
 
@@ -216,10 +216,10 @@ namespace Ixdaren.War.Net
                 #region 플레이어가 uniting 변경을 요청함(현재는 로컬에서 관리됨) 나도 돌려준다.
                     else if (cmd == NetCmd.NC_CHANGEUNITING)
                     {
-                        int unitindex = Convert.ToInt32(data[MessageFlag.DataLength]);
+                        int unitNumber = Convert.ToInt32(data[MessageFlag.DataLength]);
 
                         PlayerData player = DataParser.GetPlayer(data, MessageFlag.DataLength + 1);
-                       m_udpClient.OnPlayerChangeUniting(unitindex, player);
+                       m_udpClient.OnPlayerChangeUniting(unitNumber, player);
                     }
                 #endregion
 

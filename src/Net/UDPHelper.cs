@@ -22,7 +22,7 @@ namespace Ixdaren.War.Net
         /// <summary>
         /// udp广播消息发送终端
         /// </summary>
-        private IPEndPoint m_updBroadcastEndPoint;
+        private IPEndPoint m_udpBroadcastEndPoint;
         /// <summary>
         /// udp消息发送终端
         /// </summary>
@@ -30,11 +30,11 @@ namespace Ixdaren.War.Net
         /// <summary>
         /// udp socket
         /// </summary>
-        private Socket m_updSocket;
+        private Socket m_udpSocket;
         /// <summary>
         /// udp网络通讯使用的ip
         /// </summary>
-        private string m_updIp;
+        private string m_udpIp;
         /// <summary>
         /// udp网络通讯使用的端口
         /// </summary>
@@ -75,7 +75,7 @@ namespace Ixdaren.War.Net
         {
             get
             {
-                return m_updIp;
+                return m_udpIp;
             }
         }
         public int UDPPort
@@ -120,21 +120,21 @@ namespace Ixdaren.War.Net
                 }
             }
 
-            m_updIp = currentIp.ToString();
+            m_udpIp = currentIp.ToString();
             m_udpPort = port;
 
             m_me = new PlayerData();
-            m_me.m_playerIp = m_updIp;
+            m_me.m_playerIp = m_udpIp;
             m_me.m_playerName = Environment.MachineName;
 
-            m_updBroadcastEndPoint = new IPEndPoint(IPAddress.Broadcast, port);
+            m_udpBroadcastEndPoint = new IPEndPoint(IPAddress.Broadcast, port);
             m_udpEndPoint = new IPEndPoint(currentIp, m_udpPort);
-            m_updSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+            m_udpSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
             // Linux delivers a broadcast only to a socket bound to the any-address.
-            m_updSocket.Bind(new IPEndPoint(IPAddress.Any, m_udpPort));
-            m_updSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, 1);
+            m_udpSocket.Bind(new IPEndPoint(IPAddress.Any, m_udpPort));
+            m_udpSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, 1);
             //socket设置广播选项
-            m_messageSender = new MessageSender(m_updSocket, m_udpPort);
+            m_messageSender = new MessageSender(m_udpSocket, m_udpPort);
             m_messageReceiver = new MessageReceiver(this);
             m_messageReceiver.Start();
         }
@@ -144,7 +144,7 @@ namespace Ixdaren.War.Net
         public void Release()
         {
             m_messageReceiver.Stop();
-            m_updSocket.Close();
+            m_udpSocket.Close();
         }
         /// <summary>
         /// 创建一个游戏,即作为房主发送创建游戏房间信息
@@ -155,10 +155,10 @@ namespace Ixdaren.War.Net
             m_room = room;
             m_room.m_homeTeam[0] = m_me;
             byte[] dataBody = DataParser.GetRoomData(room);
-            MessageFlag mf = new MessageFlag(NetCmd.NC_GAMECREATE, m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_GAMECREATE, m_udpIp);
             byte[] data = DataParser.ComponseData(mf, dataBody);
             OnGameCreated(m_room);
-            m_messageSender.SendData(data, m_updBroadcastEndPoint);
+            m_messageSender.SendData(data, m_udpBroadcastEndPoint);
         }
         /// <summary>
         /// 离开房间,作为退出房间客户端发送退出房间消息
@@ -170,18 +170,18 @@ namespace Ixdaren.War.Net
             if (IsHost(m_room))//如果房主退出，就销毁房间
             {
                 byte[] dataBody = DataParser.GetRoomData(m_room);
-                MessageFlag mf = new MessageFlag(NetCmd.NC_GAMEDESTORY, m_updIp);
+                MessageFlag mf = new MessageFlag(NetCmd.NC_GAMEDESTORY, m_udpIp);
                 byte[] data = DataParser.ComponseData(mf, dataBody);
                 OnGameDestoried(m_room);
-                m_messageSender.SendData(data, m_updBroadcastEndPoint);
+                m_messageSender.SendData(data, m_udpBroadcastEndPoint);
             }
             else
             {
                 byte[] angentData = DataParser.GetPlayerData(m_me);
-                MessageFlag mf2 = new MessageFlag(NetCmd.NC_PLAYERLEAVING, m_updIp);
-                byte[] data2 = DataParser.ComponseData(mf2, angentData);
+                MessageFlag mf = new MessageFlag(NetCmd.NC_PLAYERLEAVING, m_udpIp);
+                byte[] data = DataParser.ComponseData(mf, angentData);
                 IPEndPoint hostEndPoint = new IPEndPoint(IPAddress.Parse(m_room.m_hostIp), m_udpPort);
-                m_messageSender.SendData(data2, hostEndPoint);
+                m_messageSender.SendData(data, hostEndPoint);
             }
         }
         /// <summary>
@@ -190,9 +190,9 @@ namespace Ixdaren.War.Net
         /// <param name="room">游戏房间</param>
         public void JoinGame(Room room)
         {
-            byte[] abc = DataParser.GetPlayerData(m_me);
-            MessageFlag mf = new MessageFlag(NetCmd.NC_PLAYERJOINING, m_updIp);
-            byte[] data = DataParser.ComponseData(mf, abc);
+            byte[] dataBody = DataParser.GetPlayerData(m_me);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_PLAYERJOINING, m_udpIp);
+            byte[] data = DataParser.ComponseData(mf, dataBody);
             IPEndPoint hostEndPoint = new IPEndPoint(IPAddress.Parse(room.m_hostIp), m_udpPort);
             m_messageSender.SendData(data, hostEndPoint);//发送加入到对方
         }
@@ -211,7 +211,7 @@ namespace Ixdaren.War.Net
             byte[] data = new byte[playerData.Length + textData.Length];
             Array.Copy(playerData, 0, data, 0, playerData.Length);
             Array.Copy(textData, 0, data, ConstValue.PlayerDataLength, textData.Length);
-            MessageFlag mf = new MessageFlag(NetCmd.NC_GAMETEXT, m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_GAMETEXT, m_udpIp);
             byte[] sendData = DataParser.ComponseData(mf, data);
             m_messageSender.SendData(sendData,m_room);
         }
@@ -222,11 +222,11 @@ namespace Ixdaren.War.Net
         public void StartGame()
         {
             byte[] data = DataParser.GetRoomData(m_room);
-            MessageFlag mf = new MessageFlag(NetCmd.NC_GAMESTART, m_updIp);
-            byte[] datat = DataParser.ComponseData(mf, data);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_GAMESTART, m_udpIp);
+            byte[] dataPackage = DataParser.ComponseData(mf, data);
             m_isGaming = true;
             OnGameStart(m_room);
-            m_messageSender.SendData(datat, m_updBroadcastEndPoint);
+            m_messageSender.SendData(dataPackage, m_udpBroadcastEndPoint);
             m_gameHost = new GameHost(this, m_room);
             m_gameHost.Start();
         }
@@ -245,7 +245,7 @@ namespace Ixdaren.War.Net
             dataBodyAll[0] = forceByte;
             Array.Copy(dataBodyOne, 0, dataBodyAll, 1, dataBodyOne.Length);
 
-            MessageFlag mf = new MessageFlag(NetCmd.NC_CHANGEFORCEING, m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_CHANGEFORCEING, m_udpIp);
             byte[] data = DataParser.ComponseData(mf, dataBodyAll);
 
             IPEndPoint hostEndPoint = new IPEndPoint(IPAddress.Parse(m_room.m_hostIp), m_udpPort);//发送给房主
@@ -265,7 +265,7 @@ namespace Ixdaren.War.Net
             dataBodyAll[0] = forceByte;
             Array.Copy(dataBodyOne, 0, dataBodyAll, 1, dataBodyOne.Length);
 
-            MessageFlag mf = new MessageFlag(NetCmd.NC_CHANGEUNITING, m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_CHANGEUNITING, m_udpIp);
             byte[] data = DataParser.ComponseData(mf, dataBodyAll);
 
             IPEndPoint hostEndPoint = new IPEndPoint(IPAddress.Parse(m_room.m_hostIp), m_udpPort);//发送给房主
@@ -282,7 +282,7 @@ namespace Ixdaren.War.Net
             byte[] dataData = new byte[ConstValue.RoomDataLength + ConstValue.PlayerDataLength];
             Array.Copy(dataOne, 0, dataData, 0, ConstValue.RoomDataLength);
             Array.Copy(dataTwo, 0, dataData, ConstValue.RoomDataLength, ConstValue.PlayerDataLength);
-            MessageFlag mf = new MessageFlag(NetCmd.NC_EXITGAME, m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_EXITGAME, m_udpIp);
             byte[] dataPackage = DataParser.ComponseData(mf, dataData);
             m_messageSender.SendData(dataPackage, m_room,m_me);
             OnPlayerExitGame(m_room, m_me);
@@ -304,7 +304,7 @@ namespace Ixdaren.War.Net
         public void SendEmptyDataToMySelf()
         {
             byte[] tmp = { 1 };
-            MessageFlag mf = new MessageFlag(NetCmd.NC_NONE, m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_NONE, m_udpIp);
             byte[] data = DataParser.ComponseData(mf, tmp);
             m_messageSender.SendData(data, m_udpEndPoint);
 
@@ -317,7 +317,7 @@ namespace Ixdaren.War.Net
         {
             int realLength;
             byte[] dataBodySend = DataParser.GetGameDataData2(gameData, out  realLength);
-            MessageFlag mf = new MessageFlag(NetCmd.NC_GAMEDATA, m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_GAMEDATA, m_udpIp);
             byte[] data = DataParser.ComponseData(mf, dataBodySend,realLength);
             m_messageSender.SendData(data, m_room);
         }
@@ -331,7 +331,7 @@ namespace Ixdaren.War.Net
             byte[] tmp = new byte[69];
             tmp[0] = Convert.ToByte(action.m_actionType);
             Array.Copy(player, 0, tmp, 1, ConstValue.PlayerDataLength);
-            MessageFlag mf = new MessageFlag(NetCmd.NC_PLAYERACTION, m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_PLAYERACTION, m_udpIp);
             byte[] dataPackage = DataParser.ComponseData(mf, tmp);
             IPEndPoint hostEndPoint = new IPEndPoint(IPAddress.Parse(m_room.m_hostIp), m_udpPort);
             m_messageSender.SendData(dataPackage, hostEndPoint);
@@ -342,9 +342,9 @@ namespace Ixdaren.War.Net
         public void SearchGame()
         {
             byte[] tmp = { 1 };
-            MessageFlag mf = new MessageFlag(NetCmd.NC_SEARCHGAME, m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_SEARCHGAME, m_udpIp);
             byte[] data = DataParser.ComponseData(mf,tmp);
-            m_messageSender.SendData(data, m_updBroadcastEndPoint);
+            m_messageSender.SendData(data, m_udpBroadcastEndPoint);
         }
         /// <summary>
         /// 我方基地被摧毁
@@ -352,7 +352,7 @@ namespace Ixdaren.War.Net
         public void GameFailure(PlayerData player)
         {
             byte[] data = DataParser.GetPlayerData(player);
-            MessageFlag mf = new MessageFlag(NetCmd.NC_FAILURE, m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_FAILURE, m_udpIp);
             byte[] dataPackage = DataParser.ComponseData(mf, data);
             IPEndPoint iep = new IPEndPoint(IPAddress.Parse(player.m_playerIp), m_udpPort);
             m_messageSender.SendData(dataPackage, iep);
@@ -364,7 +364,7 @@ namespace Ixdaren.War.Net
         public void GameVictory(PlayerData player)
         {
             byte[] data = DataParser.GetPlayerData(player);
-            MessageFlag mf = new MessageFlag(NetCmd.NC_VICTORY, m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_VICTORY, m_udpIp);
             byte[] dataPackage = DataParser.ComponseData(mf, data);
             IPEndPoint iep = new IPEndPoint(IPAddress.Parse(player.m_playerIp), m_udpPort);
             m_messageSender.SendData(dataPackage, iep);
@@ -422,9 +422,9 @@ namespace Ixdaren.War.Net
             byte[] dataData = new byte[ConstValue.RoomDataLength + ConstValue.PlayerDataLength];
             Array.Copy(dataOne, 0, dataData, 0, ConstValue.RoomDataLength);
             Array.Copy(dataTwo, 0, dataData, ConstValue.RoomDataLength, ConstValue.PlayerDataLength);
-            MessageFlag mf = new MessageFlag(NetCmd.NC_PLAYERLEAVED, m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_PLAYERLEAVED, m_udpIp);
             byte[] dataPackage = DataParser.ComponseData(mf, dataData);
-            m_messageSender.SendData(dataPackage, m_updBroadcastEndPoint);
+            m_messageSender.SendData(dataPackage, m_udpBroadcastEndPoint);
             OnPlayerLeaved(m_room, leaver);
         }
         /// <summary>
@@ -440,9 +440,9 @@ namespace Ixdaren.War.Net
                 byte[] dataData = new byte[ConstValue.RoomDataLength + ConstValue.PlayerDataLength];
                 Array.Copy(dataOne, 0, dataData, 0, ConstValue.RoomDataLength);
                 Array.Copy(dataTwo, 0, dataData, ConstValue.RoomDataLength, ConstValue.PlayerDataLength);
-                MessageFlag mf = new MessageFlag(NetCmd.NC_PLAYERJOINED, m_updIp);
+                MessageFlag mf = new MessageFlag(NetCmd.NC_PLAYERJOINED, m_udpIp);
                 byte[] dataPackage = DataParser.ComponseData(mf, dataData);
-                m_messageSender.SendData(dataPackage, m_updBroadcastEndPoint);
+                m_messageSender.SendData(dataPackage, m_udpBroadcastEndPoint);
                 OnPlayerJoined(m_room, joiner);
             }
         }
@@ -509,7 +509,7 @@ namespace Ixdaren.War.Net
                 byte[] dataData = new byte[ConstValue.RoomDataLength + ConstValue.PlayerDataLength];
                 Array.Copy(dataOne, 0, dataData, 0, ConstValue.RoomDataLength);
                 Array.Copy(dataTwo, 0, dataData, ConstValue.RoomDataLength, ConstValue.PlayerDataLength);
-                MessageFlag mf = new MessageFlag(NetCmd.NC_CHANGEFORCED, m_updIp);
+                MessageFlag mf = new MessageFlag(NetCmd.NC_CHANGEFORCED, m_udpIp);
                 byte[] dataPackage = DataParser.ComponseData(mf, dataData);
                 m_messageSender.SendData(dataPackage, m_room);
             }
@@ -568,7 +568,7 @@ namespace Ixdaren.War.Net
             byte[] dataData = new byte[ConstValue.RoomDataLength + ConstValue.PlayerDataLength];
             Array.Copy(dataOne, 0, dataData, 0, ConstValue.RoomDataLength);
             Array.Copy(dataTwo, 0, dataData, ConstValue.RoomDataLength, ConstValue.PlayerDataLength);
-            MessageFlag mf = new MessageFlag(NetCmd.NC_CHANGEUNITED, m_updIp);
+            MessageFlag mf = new MessageFlag(NetCmd.NC_CHANGEUNITED, m_udpIp);
             byte[] dataPackage = DataParser.ComponseData(mf, dataData);
             m_messageSender.SendData(dataPackage, m_room);
         }
@@ -682,7 +682,7 @@ namespace Ixdaren.War.Net
             if (m_room != null && m_room.m_hostIp == m_me.m_playerIp && !m_isGaming)
             {
                 byte[] dataBody = DataParser.GetRoomData(m_room);
-                MessageFlag mf = new MessageFlag(NetCmd.NC_GAMECREATE, m_updIp);
+                MessageFlag mf = new MessageFlag(NetCmd.NC_GAMECREATE, m_udpIp);
                 byte[] data = DataParser.ComponseData(mf, dataBody);
                 IPEndPoint iep = new IPEndPoint(IPAddress.Parse(targetIp), m_udpPort);
                 m_messageSender.SendData(data, iep);
@@ -713,7 +713,7 @@ namespace Ixdaren.War.Net
         /// <returns></returns>
         internal int ReceiveDataByUDP(ref byte[] data)
         {
-            return m_updSocket.Receive(data);
+            return m_udpSocket.Receive(data);
         }
         /// <summary>
         /// 判断是否是房主

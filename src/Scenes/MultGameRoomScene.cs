@@ -71,13 +71,14 @@ namespace Ixdaren.War.Scenes
 
 
         /// <summary>
-        /// Moves the local player into slot 1 of team 0. The request is only sent when the player
-        /// currently sits in m_enemyTeam, so clicking on the side you are already on does nothing.
+        /// Asks to move the local player from side 1 to side 0. The request is only sent when the
+        /// player currently sits in m_enemyTeam, so clicking on the side you are already on does
+        /// nothing.
         /// </summary>
         void m_btnUpGame_Click(object sender, EventArgs e)
         {
-            int dest_home = 0;// teamIndex
-            int dest_slot = 1;// playerIndex
+            int targetForce = 0;
+            int currentForce = 1;
 
             bool is_in_team = false;
             // Matches the local player by IP, so two clients sharing one IP would be seen as the
@@ -92,7 +93,7 @@ namespace Ixdaren.War.Scenes
             }
 
             if (is_in_team)
-                m_game.UdpHelper.ChangeForce(dest_home, dest_slot, m_game.UdpHelper.Me);
+                m_game.UdpHelper.ChangeForce(targetForce, currentForce, m_game.UdpHelper.Me);
         }
         /// <summary>
         /// Cycles through unit numbers 0 to 7, wrapping from 7 back to 0. For example 7 becomes 8,
@@ -109,13 +110,13 @@ namespace Ixdaren.War.Scenes
         }
 
         /// <summary>
-        /// Mirror of m_btnUpGame_Click. It moves the player into slot 0 of team 1, and only when
-        /// the player is found in m_homeTeam.
+        /// Mirror of m_btnUpGame_Click. It asks to move the player from side 0 to side 1, and only
+        /// when the player is found in m_homeTeam.
         /// </summary>
         void m_btnDownGame_Click(object sender, EventArgs e)
         {
-            int dest_home = 1;// teamIndex
-            int dest_slot = 0;// playerIndex
+            int targetForce = 1;
+            int currentForce = 0;
             bool is_in_team = false;
 
             for (int i = 0; i < m_game.UdpHelper.Room.m_homeTeam.Length; i++)
@@ -128,7 +129,7 @@ namespace Ixdaren.War.Scenes
             }
 
             if (is_in_team)
-                m_game.UdpHelper.ChangeForce(dest_home, dest_slot, m_game.UdpHelper.Me);
+                m_game.UdpHelper.ChangeForce(targetForce, currentForce, m_game.UdpHelper.Me);
         }
         void m_btnStartGame_Click(object sender,EventArgs e)
         {

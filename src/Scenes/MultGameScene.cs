@@ -25,7 +25,7 @@ namespace Ixdaren.War.Scenes
         /// Held direction codes, from oldest to newest. 0 marks an empty slot. The direction codes
         /// are 1 to 4, so 0 can never collide with one.
         /// </summary>
-        private int[] __myDir = new int[4];
+        private int[] m_myDir = new int[4];
         public MultGameScene(GameEngine game)
             : base(game)
         {
@@ -57,31 +57,31 @@ namespace Ixdaren.War.Scenes
         /// entries left, then the key goes into the first empty slot. For example, [3,2,0,0]
         /// followed by InKey 3 gives [2,3,0,0].
         /// </summary>
-        private void InKey(int[] __dir, int key)
+        private void InKey(int[] dir, int key)
         {
 
-            int destIndex = __dir.Length;
+            int destIndex = dir.Length;
 
-            for (int i = 0; i < __dir.Length; i++)
+            for (int i = 0; i < dir.Length; i++)
             {
-                if (__dir[i] == key)
+                if (dir[i] == key)
                 {
                     destIndex = i;
                     break;
                 }
             }
             // When the key is absent, destIndex equals Length and no shift happens.
-            for (int i = destIndex; i < __dir.Length - 1; i++)
+            for (int i = destIndex; i < dir.Length - 1; i++)
             {
-                __dir[i] = __dir[i + 1];
-                __dir[i + 1] = 0;
+                dir[i] = dir[i + 1];
+                dir[i + 1] = 0;
             }
 
-            for (int i = 0; i < __dir.Length; i++)
+            for (int i = 0; i < dir.Length; i++)
             {
-                if (__dir[i] == 0)
+                if (dir[i] == 0)
                 {
-                    __dir[i] = key;
+                    dir[i] = key;
                     break;
                 }
             }
@@ -89,36 +89,36 @@ namespace Ixdaren.War.Scenes
         /// <summary>
         /// Clears the key and shifts the later entries left.
         /// </summary>
-        private void OutKey(int[] __dir, int key)
+        private void OutKey(int[] dir, int key)
         {
-            int destIndex = __dir.Length;
-            for (int i = __dir.Length - 1; i >= 0; i--)
+            int destIndex = dir.Length;
+            for (int i = dir.Length - 1; i >= 0; i--)
             {
-                if (__dir[i] == key)
+                if (dir[i] == key)
                 {
-                    __dir[i] = 0;
+                    dir[i] = 0;
                     destIndex = i;
                     break;
                 }
             }
-            for (int i = destIndex; i < __dir.Length - 1; i++)
+            for (int i = destIndex; i < dir.Length - 1; i++)
             {
-                __dir[i] = __dir[i + 1];
-                __dir[i + 1] = 0;
+                dir[i] = dir[i + 1];
+                dir[i + 1] = 0;
             }
         }
         /// <summary>
         /// Returns the most recently pressed key still held, or 0 when none is held. The action is
         /// sent with that value.
         /// </summary>
-        private int FindLastKey(int[] __dir)
+        private int FindLastKey(int[] dir)
         {
 
-            for (int i = __dir.Length - 1; i >= 0; i--)
+            for (int i = dir.Length - 1; i >= 0; i--)
             {
-                if (__dir[i] != 0)
+                if (dir[i] != 0)
                 {
-                    return __dir[i];
+                    return dir[i];
                 }
             }
             return 0;
@@ -133,33 +133,33 @@ namespace Ixdaren.War.Scenes
                     // bomb 5.
                     if (pt.X == Program.s_userData.m_upKey)
                     {
-                        InKey(__myDir, ActionType.MOVEUP);
+                        InKey(m_myDir, ActionType.MOVEUP);
                     }
                     else if (pt.X == Program.s_userData.m_downKey)
                     {
-                        InKey(__myDir, ActionType.MOVEDOWN);
+                        InKey(m_myDir, ActionType.MOVEDOWN);
                     }
                     else if (pt.X == Program.s_userData.m_leftKey)
                     {
-                        InKey(__myDir, ActionType.MOVELEFT);
+                        InKey(m_myDir, ActionType.MOVELEFT);
                     }
                     else if (pt.X == Program.s_userData.m_rightKey)
                     {
-                        InKey(__myDir, ActionType.MOVERIGHT);
+                        InKey(m_myDir, ActionType.MOVERIGHT);
                     }
                     else if (pt.X == Program.s_userData.m_bombKey)
                     {
                         // A bomb is a single action. It returns early so the direction state is
                         // not sent again.
-                        ActionData do_data = new ActionData(ActionType.ATTCK);
-                        m_game.UdpHelper.SendAction(do_data);
+                        ActionData bombData = new ActionData(ActionType.ATTCK);
+                        m_game.UdpHelper.SendAction(bombData);
 
                         return;
                     }
 
                     // Any other KeyDown, including unmapped keys, also resends the current
                     // direction.
-                    ActionData data = new ActionData(FindLastKey(__myDir));
+                    ActionData data = new ActionData(FindLastKey(m_myDir));
                     m_game.UdpHelper.SendAction(data);
 
                 }
@@ -167,21 +167,21 @@ namespace Ixdaren.War.Scenes
                 {
                     if (pt.X == Program.s_userData.m_upKey)
                     {
-                        OutKey(__myDir, ActionType.MOVEUP);
+                        OutKey(m_myDir, ActionType.MOVEUP);
                     }
                     else if (pt.X == Program.s_userData.m_downKey)
                     {
-                        OutKey(__myDir, ActionType.MOVEDOWN);
+                        OutKey(m_myDir, ActionType.MOVEDOWN);
                     }
                     else if (pt.X == Program.s_userData.m_leftKey)
                     {
-                        OutKey(__myDir, ActionType.MOVELEFT);
+                        OutKey(m_myDir, ActionType.MOVELEFT);
                     }
                     else if (pt.X == Program.s_userData.m_rightKey)
                     {
-                        OutKey(__myDir, ActionType.MOVERIGHT);
+                        OutKey(m_myDir, ActionType.MOVERIGHT);
                     }
-                    ActionData data = new ActionData(FindLastKey(__myDir));
+                    ActionData data = new ActionData(FindLastKey(m_myDir));
                     m_game.UdpHelper.SendAction(data);
                 }
             }
@@ -296,9 +296,9 @@ namespace Ixdaren.War.Scenes
             m_editOutput.Clear();
             m_result = 2;
             // Clears held keys so no direction carries over from the previous match.
-            for (int i = 0; i < this.__myDir.Length; i++)
+            for (int i = 0; i < this.m_myDir.Length; i++)
             {
-                this.__myDir[i] = 0;
+                this.m_myDir[i] = 0;
             }
 
          
@@ -331,22 +331,22 @@ namespace Ixdaren.War.Scenes
                     }
                     else
                     {
-                        MapCell2 temp = m_gameData.m_cells[i * m_gameData.m_colCount + j];
-                        // temp.Value selects a 40 pixel column of the background strip.
-                        m_game.Ddraw.DrawImage(m_game.m_res.BgSurface, new Point(j * 40, i * 40), new Rectangle(temp.Value * 40, 0, 40, 40));
-                        if (temp.m_addEffect == 10)
+                        MapCell2 cell = m_gameData.m_cells[i * m_gameData.m_colCount + j];
+                        // cell.Value selects a 40 pixel column of the background strip.
+                        m_game.Ddraw.DrawImage(m_game.m_res.BgSurface, new Point(j * 40, i * 40), new Rectangle(cell.Value * 40, 0, 40, 40));
+                        if (cell.m_addEffect == 10)
                         {
                             m_game.Ddraw.DrawImage(m_game.m_res.AddShitSurface, new Point(j * 40, i * 40), new Rectangle(0, 0, 40, 40));
                         }
-                        else if (temp.m_addEffect == 11)
+                        else if (cell.m_addEffect == 11)
                         {
                             m_game.Ddraw.DrawImage(m_game.m_res.AddPowerSurface, new Point(j * 40, i * 40), new Rectangle(0, 0, 40, 40));
                         }
-                        else if (temp.m_addEffect == 12)
+                        else if (cell.m_addEffect == 12)
                         {
                             m_game.Ddraw.DrawImage(m_game.m_res.AddSpeedSurface, new Point(j * 40, i * 40), new Rectangle(0, 0, 40, 40));
                         }
-                        else if (temp.m_addEffect == 13)
+                        else if (cell.m_addEffect == 13)
                         {
                             m_game.Ddraw.DrawImage(m_game.m_res.m_speedX2Surface, new Point(j * 40, i * 40), new Rectangle(0, 0, 40, 40));
                         }
@@ -409,15 +409,15 @@ namespace Ixdaren.War.Scenes
         /// Makes a single bubble pass, so each frame moves a unit by at most one place. Repeated
         /// frames gradually complete the ordering.
         /// </summary>
-        private void SortUnit(List<Unit> boxList)
+        private void SortUnit(List<Unit> unitList)
         {
-            for (int i = 0; i < boxList.Count - 1; i++)
+            for (int i = 0; i < unitList.Count - 1; i++)
             {
-                if (boxList[i].m_centerPos.Y > boxList[i + 1].m_centerPos.Y)
+                if (unitList[i].m_centerPos.Y > unitList[i + 1].m_centerPos.Y)
                 {
-                    Unit temp = boxList[i];
-                    boxList[i] = boxList[i + 1];
-                    boxList[i + 1] = temp;
+                    Unit temp = unitList[i];
+                    unitList[i] = unitList[i + 1];
+                    unitList[i + 1] = temp;
                 }
             }
         }

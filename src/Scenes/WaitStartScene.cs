@@ -13,9 +13,9 @@ namespace Ixdaren.War.Scenes
 		Point m_mousePt;
 		public WaitStartScene(GameEngine game) : base(game)
 		{
-			TextButton tb = new TextButton("单人游戏(S)",game);
-            tb.Position = new Point(50, 220);
-			tb.Click+=new EventHandler(tb_Click);
+			TextButton tbSingleGame = new TextButton("单人游戏(S)",game);
+            tbSingleGame.Position = new Point(50, 220);
+			tbSingleGame.Click+=new EventHandler(btnSingleGame_Click);
 			Controls.Add(new Box(game, new Point(10, 10), new Size(780, 380)));
 			Controls.Add(new Box(game, new Point(10, 400), new Size(780, 190)));
 
@@ -36,7 +36,7 @@ namespace Ixdaren.War.Scenes
         /// <summary>
         /// Starts single play by replacing the current scene.
         /// </summary>
-        private void tb_Click(object sender, EventArgs e)
+        private void btnSingleGame_Click(object sender, EventArgs e)
         {
 			m_game.CurrentScene = new MultGameScene(m_game);
         }
@@ -68,7 +68,7 @@ namespace Ixdaren.War.Scenes
 				// straight to the single-player scene without passing the message on.
 				if (pt.X == 112)    //p键
 				{
-					tb_Click(null, null);
+					btnSingleGame_Click(null, null);
 					return;
 				}
 			}
