@@ -48,11 +48,11 @@ namespace Ixdaren.War.MetaData
         /// </summary>
         public int GetFrameWidth(int actionType)
         {
-            if (actionType == Ixdaren.War.ActionType.Stand)
+            if (actionType == ActionType.Stand)
             {
                 return m_standFrameWidth;
             }
-            else if (actionType == Ixdaren.War.ActionType.Move)
+            else if (actionType == ActionType.Move)
             {
                 return m_moveFrameWidth;
             }
@@ -61,11 +61,11 @@ namespace Ixdaren.War.MetaData
 
         public int GetFrameHeight(int actionType)
         {
-            if (actionType == Ixdaren.War.ActionType.Stand)
+            if (actionType == ActionType.Stand)
             {
                 return m_standFrameHeight;
             }
-            else if (actionType == Ixdaren.War.ActionType.Move)
+            else if (actionType == ActionType.Move)
             {
                 return m_moveFrameHeight;
             }
@@ -74,11 +74,11 @@ namespace Ixdaren.War.MetaData
 
         public int GetToLeft(int actionType)
         {
-            if (actionType == Ixdaren.War.ActionType.Stand)
+            if (actionType == ActionType.Stand)
             {
                 return m_standToLeft;
             }
-            else if (actionType == Ixdaren.War.ActionType.Move)
+            else if (actionType == ActionType.Move)
             {
                 return m_moveToLeft;
             }
@@ -87,11 +87,11 @@ namespace Ixdaren.War.MetaData
 
         public int GetToTop(int actionType)
         {
-            if (actionType == Ixdaren.War.ActionType.Stand)
+            if (actionType == ActionType.Stand)
             {
                 return m_standToTop;
             }
-            else if (actionType == Ixdaren.War.ActionType.Move)
+            else if (actionType == ActionType.Move)
             {
                 return m_moveToTop;
             }
@@ -104,7 +104,7 @@ namespace Ixdaren.War.MetaData
         /// </summary>
         public Surface GetSurface(int actionType, int currentDirect, int actionIndex)
         {
-            if (actionType == Ixdaren.War.ActionType.Stand)
+            if (actionType == ActionType.Stand)
             {
                 // currentDirect is 1-based, and each direction owns a run of resetFrame
                 // consecutive surfaces. With resetFrame 4, direction 3 and actionIndex 2, the
@@ -112,7 +112,7 @@ namespace Ixdaren.War.MetaData
                 // frames. Direction 0 gives a negative index and throws.
                 return m_standSurfaces[(currentDirect - 1) * m_standResetFrame + actionIndex];
             }
-            else if (actionType == Ixdaren.War.ActionType.Move)
+            else if (actionType == ActionType.Move)
             {
                 return m_moveSurfaces[(currentDirect - 1) * m_moveResetFrame + actionIndex];
             }

@@ -36,7 +36,7 @@ namespace Ixdaren.War.Net
             m_gameRandom = new Random();
             m_playerUnitList = new List<Unit>();
             m_unitList = new List<Unit>();
-            m_mapLoader = new Ixdaren.War.Maps.MapLoader();
+            m_mapLoader = new MapLoader();
             m_barrierArray = new Unit[255];
         }
 

@@ -2,6 +2,7 @@ using System;
 using Microsoft.DirectX.DirectDraw;
 using System.Drawing;
 using Ixdaren.War.UI;
+using Ixdaren.War.Net;
 
 namespace Ixdaren.War.Scenes
 {
@@ -46,7 +47,7 @@ namespace Ixdaren.War.Scenes
 			// The UDP helper is built on every click, taking the hall, room and running scenes
 			// cast to their controller interfaces; a scene that does not implement one is passed
 			// as null.
-			m_game.UdpHelper = new Ixdaren.War.Net.UDPHelper(m_game.MultGameHallScene as Ixdaren.War.Net.IHallController, m_game.MultGameRoomScene as Ixdaren.War.Net.IRoomController, m_game.RunningSence as Ixdaren.War.Net.IGameController, 9050);
+			m_game.UdpHelper = new UDPHelper(m_game.MultGameHallScene as IHallController, m_game.MultGameRoomScene as IRoomController, m_game.RunningSence as IGameController, 9050);
 			// Copy the saved name and record into the local player before entering the hall, so
 			// other players see them.
 			m_game.UdpHelper.Me.m_playerName = Program.s_userData.m_userName;
